@@ -1,0 +1,11 @@
+namespace LandaTo.Updater
+{
+    public enum OperationResultTypes
+    {
+        Success,
+        LogicError,
+        InsufficientRights,
+        Failure,
+        AuthenticationFailure
+    }
+}

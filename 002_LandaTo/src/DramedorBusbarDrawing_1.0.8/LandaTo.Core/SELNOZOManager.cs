@@ -1,0 +1,422 @@
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using LandaTo.BLL;
+using LandaTo.Core.Drawing;
+using LandaTo.Core.Extensions;
+using LandaTo.Core.Helpers;
+using LandaTo.Core.Models;
+using LandaTo.Core.Settings;
+using LandaTo.Models;
+using LandaTo.Models.Enums;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LandaTo.Core
+{
+    public class SELNOZOManager
+    {
+        public SELNOZOInstance _SELNOZOInstance { get; set; }
+        private Document Document => Application.DocumentManager.MdiActiveDocument;
+
+        public bool AutoDrawingCommandStarted;
+        public ObjectId AutoDrawingConnectedItemId;
+        public SELNOZOItem AutoDrawingConnectedItem;
+        public SELNOZOSinglePointAndBox AutoDrawingConnectedItemPointAndBox;
+
+        public SELNOZOManager()
+        {
+        }
+        public void PLineCommandEnded(object sender, CommandEventArgs e)
+        {
+            #region Otomatik Çizim
+
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            Database db = doc.Database;
+            if (AutoDrawingCommandStarted && e.GlobalCommandName.ToUpper() == "3DPOLY")
+            {
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    PromptSelectionResult psr = doc.Editor.SelectLast();
+                    if (psr.Value != null)
+                    {
+                        if (psr.Value.Count == 1)
+                        {
+                            Polyline3d pLine = (Polyline3d)tr.GetObject(psr.Value[0].ObjectId, OpenMode.ForWrite);
+                            if (pLine != null)
+                            {
+                                Point3dCollection pCollection = new Point3dCollection();
+                                foreach (ObjectId item in pLine)
+                                {
+                                    PolylineVertex3d entx = (PolylineVertex3d)tr.GetObject(item, OpenMode.ForRead);
+                                    pCollection.Add(entx.Position);
+                                }
+                                DrawItemsToLine(pCollection, AutoDrawingConnectedItemId, AutoDrawingConnectedItemPointAndBox);
+                                pLine.ColorIndex = 130;
+                            }
+                        }
+                    }
+                    tr.Commit();
+                }
+
+                AutoDrawingCommandStarted = false;
+                doc.CommandEnded -= new CommandEventHandler(PLineCommandEnded);
+            }
+            #endregion
+        }
+        public ObjectId DrawItem(SELNOZOItem item, SELNOZOBox box, Point3d point, SELNOZOItem connectedItem = null, bool IsItemLast = false)
+        {
+            ObjectId entityId = ObjectId.Null;
+            switch (item.Type)
+            {
+                case ProductTypes.FLAT1:
+                case ProductTypes.FLAT2:
+                case ProductTypes.FLAT3:
+                case ProductTypes.FLAT4:
+                    DCDrawFlatItem drawObjFlat = new DCDrawFlatItem(item, box, point);
+                    entityId = drawObjFlat.Draw();
+                    break;
+                case ProductTypes.ELBOW1:
+                case ProductTypes.ELBOW2:
+                    DCDrawElbow drawObjElbow = new DCDrawElbow(item, box, point);
+                    entityId = drawObjElbow.Draw();
+                    break;
+                case ProductTypes.OFFSET1:
+                case ProductTypes.OFFSET2:
+                    DCDrawOffset drawObjOffset = new DCDrawOffset(item, box, point);
+                    entityId = drawObjOffset.Draw();
+                    break;
+                case ProductTypes.T1:
+                case ProductTypes.T2:
+                    DCDrawT drawObjT = new DCDrawT(item, box, point);
+                    entityId = drawObjT.Draw();
+                    break;
+                case ProductTypes.HAZNE:
+                    DCDrawReduction drawObjReduction = new DCDrawReduction(item, box, point, connectedItem.Stream);
+                    entityId = drawObjReduction.Draw();
+                    break;
+                case ProductTypes.FIREBARRIER:
+                    DCDrawFireBarrier drawObjFireBarrier = new DCDrawFireBarrier(item, box, point);
+                    entityId = drawObjFireBarrier.Draw();
+                    break;
+                case ProductTypes.ENDCUP:
+                    DCDrawEndCup drawObjEndCup = new DCDrawEndCup(item, box, point);
+                    entityId = drawObjEndCup.Draw();
+                    break;
+                case ProductTypes.EXPANSION1:
+                case ProductTypes.EXPANSION2:
+                case ProductTypes.EXPANSIONFLAT:
+                    DCDrawExpansionItem drawObjExpansion12 = new DCDrawExpansionItem(item, box, point);
+                    entityId = drawObjExpansion12.Draw();
+                    break;
+                case ProductTypes.TRANSPOSE:
+                    DCDrawTransposition drawObjTranspose = new DCDrawTransposition(item, box, point);
+                    entityId = drawObjTranspose.Draw();
+                    break;
+                case ProductTypes.CASTRESIN:
+                    DCDrawCastResin drawObjCastResin = new DCDrawCastResin(item, box, point, IsItemLast);
+                    entityId = drawObjCastResin.Draw();
+                    break;
+                case ProductTypes.PANELTRANSFORMER:
+                    DCDrawPanelTransformer drawObjPanelTrans = new DCDrawPanelTransformer(item, box, point, IsItemLast);
+                    entityId = drawObjPanelTrans.Draw();
+                    break;
+                case ProductTypes.PANELELBOW1:
+                case ProductTypes.PANELELBOW2:
+                    DCDrawPanelTransformerElbow drawObjPanelTransElbow = new DCDrawPanelTransformerElbow(item, box, point, IsItemLast);
+                    entityId = drawObjPanelTransElbow.Draw();
+                    break;
+                case ProductTypes.FEEDUNIT:
+                case ProductTypes.FEEDUNITELBOW:
+                    DCDrawFeedUnit drawObjFeedUnit = new DCDrawFeedUnit(item, box, point, IsItemLast);
+                    entityId = drawObjFeedUnit.Draw();
+                    break;
+                case ProductTypes.STANDARTTAP:
+                case ProductTypes.ELBOWTAP:
+                    DCDrawTapOfBox drawObjTapOfBox = new DCDrawTapOfBox(item);
+                    entityId = drawObjTapOfBox.Draw();
+                    break;
+            }
+
+            return entityId;
+        }
+        public ObjectId DrawItemAuto(SELNOZOItem item, SELNOZOSize size, SELNOZOBox box, Point3d point, SELNOZOItem connectedItem, bool IsItemLast = false)
+        {
+            item.Size = size;
+            item.LineName = connectedItem.LineName;
+            item.LineOrder = connectedItem.GetNextLineOrder();
+            item.OrderId = Guid.NewGuid().ToString();
+            return DrawItem(item, box, point, connectedItem, IsItemLast);
+        }
+        public void DrawItemsToLine(Point3dCollection pCollection, ObjectId connectedItemId, SELNOZOSinglePointAndBox pointAndBox)
+        {
+            try
+            {
+                if (pCollection.Count > 1)
+                {
+                    SELNOZOItem tempItem = connectedItemId.GetXRecord<SELNOZOItem>();
+                    if (tempItem == null) return;
+
+                    ProductManager productManager = new ProductManager();
+                    List<Product> dataList = productManager.ExecuteList();
+                    if (dataList.Count == 0) return;
+
+                    SELNOZOItem k1itemflat3 = null;
+                    SELNOZOItem k1itemflat1 = null;
+
+                    if (tempItem.Serie == ProductSeries.SERIE1)
+                    {
+                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT3, ProductRotation.Rotation0, tempItem.Stream);
+                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT1, ProductRotation.Rotation0, tempItem.Stream);
+                    }
+                    else
+                    {
+                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT1, ProductRotation.Rotation0, tempItem.Stream);
+                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT3, ProductRotation.Rotation0, tempItem.Stream);
+                    }
+
+                    SELNOZOItem k1itemelbow1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.ELBOW1, ProductRotation.Rotation90, tempItem.Stream);
+                    SELNOZOItem k1itemelbow2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.ELBOW1, ProductRotation.Rotation180, tempItem.Stream);
+                    SELNOZOItem k1itemoffset1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.OFFSET1, ProductRotation.Rotation90, tempItem.Stream);
+                    SELNOZOItem k1itemoffset2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.OFFSET1, ProductRotation.Rotation180, tempItem.Stream);
+
+                    #region Bağlantı Rölesi
+
+                    k1itemflat3.Connection = tempItem.Connection;
+                    k1itemflat1.Connection = tempItem.Connection;
+                    k1itemelbow1.Connection = tempItem.Connection;
+                    k1itemelbow2.Connection = tempItem.Connection;
+                    k1itemoffset1.Connection = tempItem.Connection;
+                    k1itemoffset2.Connection = tempItem.Connection;
+
+
+                    double itemWidthA1 = k1itemflat3.Min.A;
+                    double itemWidthA2 = k1itemflat1.Max.A;
+
+                    #endregion
+
+                    #region Tasarımlar
+
+                    SELNOZOArxManager arxManager = new SELNOZOArxManager();
+                    Tuple<double, double, List<double>> geometryValues = new Tuple<double, double, List<double>>(0, 0, new List<double>());
+                    DistanceHelper distanceHelper = new DistanceHelper();
+                    SELNOZOLineRotation lineRotationValues = new SELNOZOLineRotation();
+
+                    ProductProfileSize profileSize = SELNOZOSettings.GetProfileSize(tempItem.Serie, tempItem.Conductive, tempItem.Stream);
+                    double profileWidth = profileSize.Width / 2;
+                    double profileHeight = profileSize.Height / 2;
+
+                    List<SELNOZOAutoDrawingLine> lines = new List<SELNOZOAutoDrawingLine>();
+                    SELNOZOBox connectedItemBox = pointAndBox.Box;
+                    for (int i = 0; i < pCollection.Count - 1; i++)
+                    {
+                        Point3d point1 = pCollection[i];
+                        Point3d point2 = point1;
+                        Point3d point3 = point2;
+
+                        if (i < pCollection.Count - 1)
+                        {
+                            point2 = pCollection[i + 1];
+                            point3 = point2;
+                            if (i < pCollection.Count - 2)
+                            {
+                                point3 = pCollection[i + 2];
+                                lineRotationValues = SELNOZOArxUtil.GetRotation(point1, point2, point3, connectedItemBox);
+                                var rotated = SELNOZOArxUtil.GetPolyPointsFromPoint(connectedItemBox, point1, 1, 1, 0, lineRotationValues.Angle, SELNOZOArxUtil.GetRotationAxis(tempItem.Serie, lineRotationValues.Direction, lineRotationValues.Rotation));
+                                connectedItemBox = rotated.Box;
+                            }
+                        }
+                        lines.Add(new SELNOZOAutoDrawingLine
+                        {
+                            Box = connectedItemBox,
+                            Length = point1.Distance(point2),
+                            Point = point1,
+                            Rotation = lineRotationValues.Rotation,
+                            Direction = lineRotationValues.Direction,
+                            Angle = lineRotationValues.Angle
+                        });
+                    }
+
+                    if (lines.Count > 2)
+                    {
+                        for (int i = 1; i <= lines.Count - 1; i++)
+                        {
+                            SELNOZOAutoDrawingLine thisLine = lines[i];
+                            SELNOZOAutoDrawingLine prevLine = lines[i - 1];
+                            if (i == 1)
+                            {
+                                if (prevLine.Direction == ProductDirection.X_Axis)
+                                    prevLine.Length += profileHeight;
+                                else
+                                    prevLine.Length += profileWidth;
+
+                                continue;
+                            }
+                            SELNOZOAutoDrawingLine prevLinePrev = lines[i - 2];
+
+                            if (prevLine.Direction == ProductDirection.X_Axis)
+                                prevLine.Length += profileHeight;
+                            else
+                                prevLine.Length += profileWidth;
+
+                            if (prevLinePrev.Direction == ProductDirection.X_Axis)
+                                prevLine.Length += profileHeight;
+                            else
+                                prevLine.Length += profileWidth;
+
+
+                            if (i == lines.Count - 1)
+                            {
+                                if (prevLine.Direction == ProductDirection.X_Axis)
+                                    thisLine.Length += profileHeight;
+                                else
+                                    thisLine.Length += profileWidth;
+                            }
+                        }
+                    }
+                    else if (lines.Count > 1)
+                    {
+                        SELNOZOAutoDrawingLine firstLine = lines[0];
+                        SELNOZOAutoDrawingLine secondLine = lines[1];
+                        if (firstLine.Direction == ProductDirection.X_Axis)
+                        {
+                            firstLine.Length += profileHeight;
+                            secondLine.Length += profileHeight;
+                        }
+                        else
+                        {
+                            firstLine.Length += profileWidth;
+                            secondLine.Length += profileWidth;
+                        }
+                    }
+
+                    ObjectId currentId = ObjectId.Null;
+                    SELNOZOItem currentItem = k1itemelbow1;
+                    SELNOZOItem prevItem = new SELNOZOItem();
+
+                    double bbb1 = 0, bbb2 = 0;
+                    double previousYValue = 0;
+
+                    for (int i = 0; i < lines.Count; i++)
+                    {
+                        if (tempItem.Serie == ProductSeries.SERIE1 && tempItem.Connection == false)
+                        {
+                            if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation0))
+                            {
+                                currentItem = k1itemelbow1;
+                            }
+                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation90))
+                            {
+                                currentItem = k1itemoffset1;
+                            }
+                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation180))
+                            {
+                                currentItem = k1itemoffset2;
+                            }
+                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation270) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation270))
+                            {
+                                currentItem = k1itemelbow2;
+                            }
+                            else
+                            {
+                                currentItem = k1itemelbow2;
+                            }
+
+                            currentItem.Angle = lines[i].Angle;
+                            currentItem.Direction = lines[i].Direction;
+                            currentItem.Rotation = lines[i].Rotation.Inverse();
+                        }
+                        else
+                        {
+                            if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation0))
+                            {
+                                currentItem = k1itemelbow1;
+                            }
+                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation90))
+                            {
+                                currentItem = k1itemoffset2;
+                            }
+                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
+                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
+                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation180))
+                            {
+                                currentItem = k1itemoffset1;
+                            }
+                            else
+                            {
+                                currentItem = k1itemelbow2;
+                            }
+                            currentItem.Angle = lines[i].Angle;
+                            currentItem.Direction = lines[i].Direction;
+                            currentItem.Rotation = lines[i].Rotation;
+                        }
+
+                        if (lines.Count == 1)
+                        {
+                            geometryValues = distanceHelper.Calculate(0, 0, 0, 0, itemWidthA1, itemWidthA2, lines[i].Length, false, false);
+                        }
+                        else if (i == 0)
+                        {
+                            geometryValues = distanceHelper.Calculate(0, 0, currentItem.Min.A, currentItem.Max.A, itemWidthA1, itemWidthA2, lines[i].Length, false, true);
+                        }
+                        else if (i == lines.Count - 1)
+                        {
+                            geometryValues = distanceHelper.Calculate(bbb1, bbb2, 0, 0, itemWidthA1, itemWidthA2, lines[i].Length, true, false);
+                        }
+                        else
+                        {
+                            geometryValues = distanceHelper.Calculate(bbb1, bbb2, currentItem.Min.A, currentItem.Max.A, itemWidthA1, itemWidthA2, lines[i].Length, true, true);
+                        }
+
+                        bbb1 = currentItem.Min.B;
+                        bbb2 = currentItem.Max.B;
+
+                        if (i > 0)
+                        {
+                            currentId = DrawItemAuto(prevItem, new SELNOZOSize(previousYValue, geometryValues.Item1), pointAndBox.Box, pointAndBox.Point, tempItem);
+                            pointAndBox = arxManager.GetPointAndBoxInfoFromEntity(currentId).First();
+                            tempItem = currentId.GetXRecord<SELNOZOItem>();
+                        }
+                        previousYValue = geometryValues.Item2;
+                        prevItem = currentItem;
+
+                        foreach (double item in geometryValues.Item3)
+                        {
+                            if (item == itemWidthA2)
+                            {
+                                currentId = DrawItemAuto(k1itemflat1, new SELNOZOSize(item, 0, 0), pointAndBox.Box, pointAndBox.Point, tempItem);
+                            }
+                            else
+                            {
+                                currentId = DrawItemAuto(k1itemflat3, new SELNOZOSize(item, 0, 0), pointAndBox.Box, pointAndBox.Point, tempItem);
+                            }
+                            pointAndBox = arxManager.GetPointAndBoxInfoFromEntity(currentId).First();
+                            tempItem = currentId.GetXRecord<SELNOZOItem>();
+                        }
+                    }
+                    #endregion
+                }
+            }
+            catch (Exception ex)
+            {
+                _SELNOZOInstance.ArxManager.WriteMessage(ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using LandaTo.Core.Models;
+using LandaTo.Core.Settings;
+using LandaTo.Models.Enums;
+
+namespace LandaTo.Core.Drawing
+{
+    public class DCDrawTransposition
+    {
+        SELNOZOArxManager arxManager;
+        SELNOZOItem Item;
+        SELNOZOBox Box;
+        Point3d Point;
+
+        public DCDrawTransposition(SELNOZOItem item, SELNOZOBox box, Point3d point)
+        {
+            arxManager = new SELNOZOArxManager();
+            Item = item;
+            Box = box;
+            Point = point;
+        }
+
+        public ObjectId Draw()
+        {
+            var Profile = SELNOZOSettings.GetProfileSize(Item.Serie, Item.Conductive, Item.Stream);
+            string cImagePath = string.Format("Data\\Regions\\{0}\\{1}.dxf", Item.Serie.ToString().ToLower(), Profile.Height);
+
+            Region c;
+            if (SELNOZOSettings.CheckFileExist(cImagePath))
+            {
+                c = arxManager.ImportAs<Region>(cImagePath);
+            }
+            else
+            {
+                c = arxManager.CreateRegion(Profile.Width, Profile.Height);
+            }
+
+            if (Item.Serie == ProductSeries.KWH && Item.Connection)
+            {
+                c.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
+            }
+            else if (Item.Serie == ProductSeries.BWH && Item.Connection)
+            {
+                c.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
+            }
+
+            Item.Connection = !Item.Connection;
+
+            Point3dCollection vectorCollection = new Point3dCollection(new Point3d[]
+                    {
+                        new Point3d(0.0,0.0,0),
+                        new Point3d(0.0,0.0,Item.Size.A)
+                    }
+                );
+            Polyline3d path = new Polyline3d(Poly3dType.SimplePoly, vectorCollection, false);
+            Solid3d solid = arxManager.ExtrudeAlongPath(c, path);
+
+            var collection = arxManager.GetConnectionText(Item, Profile, new SELNOZOPointsAndBox() { Box = new SELNOZOBox(), Collection = vectorCollection });
+            var mTextList = arxManager.GetLeaderTexts(Item, Profile);
+            var poly = arxManager.CreateVectorPoly(new SELNOZOBox(), vectorCollection[vectorCollection.Count - 1]);
+
+            DBObjectCollection dbCollection = new DBObjectCollection();
+            foreach (var item in mTextList)
+            {
+                dbCollection.Add(item);
+            }
+
+            dbCollection.Add(poly);
+            dbCollection.Add(solid);
+
+            foreach (DBObject item in collection)
+            {
+                dbCollection.Add(item);
+            }
+
+            ObjectId id = ObjectId.Null;
+
+
+            try
+            {
+                id = arxManager.CreateBlock(Item, dbCollection, "SELNOZOBlock");
+
+                if (Item.NeutralSideRotation > 0)
+                {
+                    arxManager.Rotate3d(id, Point3d.Origin, Vector3d.ZAxis, Item.NeutralSideRotation);
+                }
+
+                arxManager.TransformEntity(id, Box.GetRotationMatrix(0, 0, 0).Inverse());
+                if (Point != Point3d.Origin)
+                {
+                    arxManager.Move(id, Point3d.Origin, Point);
+                }
+
+            }
+            catch
+            {
+            }
+
+            return id;
+        }
+    }
+
+}

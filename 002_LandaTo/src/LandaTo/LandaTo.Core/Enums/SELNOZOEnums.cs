@@ -1,0 +1,9 @@
+namespace LandaTo.Core.Enums
+{
+    public enum SELNOZOSectionSets
+    {
+        SingleItem,
+        MultipleItemByType,
+        AllItems
+    }
+}

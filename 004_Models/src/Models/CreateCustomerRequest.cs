@@ -1,0 +1,18 @@
+namespace LandaTo.Models
+{
+    public class CreateCustomerRequest
+    {
+        public string Title { get; set; }
+        public string Phone { get; set; }
+        public string Fax { get; set; }
+        public string Email { get; set; }
+        public string Address { get; set; }
+        public string ResponsiblePersonNameSurname { get; set; }
+        public string City { get; set; }
+        public string Country { get; set; }
+
+        public CreateCustomerRequest()
+        {
+        }
+    }
+}

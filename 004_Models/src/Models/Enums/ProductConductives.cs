@@ -1,0 +1,13 @@
+using LandaTo.Models;
+using LandaTo.Models.Properties;
+
+namespace LandaTo.Models.Enums
+{
+    public enum ProductConductives
+    {
+        [LocalizedDescription("Aluminium", typeof(Resources))]
+        Aluminium = 0,
+        [LocalizedDescription("Cupper", typeof(Resources))]
+        Cupper = 1
+    }
+}

@@ -1,0 +1,13 @@
+using LandaTo.Models;
+using LandaTo.Models.Properties;
+
+namespace LandaTo.Models.Enums
+{
+    public enum ProductSeries
+    {
+        [LocalizedDescription("GS", typeof(Resources))]
+        GS = 0,
+        [LocalizedDescription("GGD", typeof(Resources))]
+        GGD = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace LandaTo.Models.Enums
+{
+    public enum ProductStatuses
+    {
+        NA = 0
+    }
+}
