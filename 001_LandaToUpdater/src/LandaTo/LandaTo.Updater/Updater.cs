@@ -10,8 +10,8 @@ namespace LandaTo.Updater
 {
     public class Updater
     {
-        public string UPDATE_CHECK_URL = "http://updates.example/busbar-drawing/v2/updates/update.txt";
-        public string UPDATE_PACKAGES_URL = "http://updates.example/busbar-drawing/v2/updates/{0}";
+        public string UPDATE_CHECK_URL = System.Configuration.ConfigurationManager.AppSettings["UpdateCheckUrl"] ?? "http://updates.example/busbar-drawing/v2/updates/update.txt";
+        public string UPDATE_PACKAGES_URL = System.Configuration.ConfigurationManager.AppSettings["UpdatePackagesUrl"] ?? "http://updates.example/busbar-drawing/v2/updates/{0}";
 
         public OperationResult Check()
         {
@@ -136,7 +136,7 @@ namespace LandaTo.Updater
 
         public string GetUserDataFolderPath(string subFolderName = "")
         {
-            var mainDataFolderPath = $@"{Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)}\GersanBusbarDrawingPlugIn\";
+            var mainDataFolderPath = $@"{Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)}\LandaTo\";
             if (!string.IsNullOrEmpty(subFolderName))
                 return Path.Combine(mainDataFolderPath, subFolderName);
             else

@@ -14,7 +14,7 @@ namespace LandaTo.Core.Helpers
 
         const bool IsDebugMode = false;
            
-        public string ServiceBaseUri = "http://drawing-service.example/api/{0}";  
+        public string ServiceBaseUri = System.Configuration.ConfigurationManager.AppSettings["ServiceBaseUri"] ?? "http://drawing-service.example/api/{0}";  
 
         // This object will be used as the HTTP header for the authentication 
         public AuthenticationHeaderValue AuthenticationHeaderValue { get; set; }
@@ -170,7 +170,7 @@ namespace LandaTo.Core.Helpers
             }
         }
 
-        public OperationResult PostToService(string api, object objectToPost)
+        public OperationResult PostToService(string api, object objectToPost = null)
         {
             try
             {

@@ -6,8 +6,8 @@ namespace LandaTo.Models.Enums
     public enum ProductConductives
     {
         [LocalizedDescription("Aluminium", typeof(Resources))]
-        Aluminium = 0,
+        Aluminic = 0,
         [LocalizedDescription("Cupper", typeof(Resources))]
-        Cupper = 1
+        Copper = 1
     }
 }

@@ -10,6 +10,8 @@ namespace LandaTo.Models.Enums
         [LocalizedDescription("Horizontal", typeof(Resources))]
         Horizontal = 1,
         [LocalizedDescription("Vertical", typeof(Resources))]
-        Vertical = 2
+        Vertical = 2,
+        [LocalizedDescription("CounterClockWise", typeof(Resources))]
+        CounterClockWise = 3
     }
 }

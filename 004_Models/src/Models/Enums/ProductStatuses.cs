@@ -2,6 +2,7 @@ namespace LandaTo.Models.Enums
 {
     public enum ProductStatuses
     {
-        NA = 0
+        NA = 0,
+        Available = 1
     }
 }
