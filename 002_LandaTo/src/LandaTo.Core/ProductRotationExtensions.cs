@@ -8,13 +8,13 @@ namespace LandaTo.Core
         {
             switch (rot)
             {
-                case ProductRotation.n:
-                    return ProductRotation.p;
-                case ProductRotation.p:
-                    return ProductRotation.n;
-                case ProductRotation.busbar:
+                case ProductRotation.Left:
+                    return ProductRotation.Right;
+                case ProductRotation.Right:
+                    return ProductRotation.Left;
+                case ProductRotation.Flat:
                 default:
-                    return ProductRotation.busbar;
+                    return ProductRotation.Flat;
             }
         }
     }

@@ -155,7 +155,7 @@ namespace LandaTo.Core
                 Circle circle1;
                 Face face0;
                 Face face1;
-                if (Item.Serie == ProductSeries.Standart)
+                if (Item.Serie == ProductSeries.GS)
                 { 
                     circle0 = new Circle(Point3d.Origin, -Vector3d.XAxis, 10);
                     circle0.SetDatabaseDefaults();
@@ -820,31 +820,31 @@ namespace LandaTo.Core
             res += settings.AddProductCodeToItem ? $"{{\\C2;{Item.OrderCode}}}\\P" : "";
             switch (Item.Type)
             {
-                case ProductTypes.ArTxrf:
-                case ProductTypes.KazanKb:
-                case ProductTypes.KazanKbir:                
-                case ProductTypes.ArTxrfSargili:
-                case ProductTypes.TiskeCb:
-                case ProductTypes.TiskeKb:
-                case ProductTypes.TiskeKo:
-                case ProductTypes.TrfCb:
-                case ProductTypes.TrfKb:
-                case ProductTypes.TrfTa:
-                case ProductTypes.FlatTestPanel:
+                case ProductTypes.StandardLength:
+                case ProductTypes.StandardLengthBoltOn:
+                case ProductTypes.NonStandardLength:                
+                case ProductTypes.NonStandardLengthBoltOn:
+                case ProductTypes.HorizontalExpansion:
+                case ProductTypes.VerticalExpansion:
+                case ProductTypes.MechanicalExpansion:
+                case ProductTypes.Transposition:
+                case ProductTypes.CastResinTransformer:
+                case ProductTypes.PanelTransformer:
+                case ProductTypes.FeedUnit:
                     res += settings.AddProductSizeToItem ? $"{Item.Size.A}mm" : "";
                     break;
-                case ProductTypes.Standart:
-                case ProductTypes.FCable:
-                case ProductTypes.TiskeKbir:
-                case ProductTypes.KazanCb:
-                case ProductTypes.KazanCbir:
-                case ProductTypes.TrfMo:
-                case ProductTypes.TrfFoo:
-                case ProductTypes.TrfVarnis:
+                case ProductTypes.HorizontalElbow:
+                case ProductTypes.VerticalElbow:
+                case ProductTypes.HorizontalT:
+                case ProductTypes.VerticalT:
+                case ProductTypes.Reduction:
+                case ProductTypes.HorizontalPanelTransformer:
+                case ProductTypes.VerticalPanelTransformer:
+                case ProductTypes.CenterFeedUnit:
                     res += settings.AddProductSizeToItem ? $"{Item.Size.A}mm X {Item.Size.B}mm" : "";
                     break;
-                case ProductTypes.TuligNguc:
-                case ProductTypes.TuligVakkumlu:
+                case ProductTypes.HorizontalOffset:
+                case ProductTypes.VerticalOffset:
                     res += settings.AddProductSizeToItem ? $"{Item.Size.A}mm X {Item.Size.B}mm X {Item.Size.C}mm" : "";
                     break;
                 default:
@@ -1178,7 +1178,7 @@ namespace LandaTo.Core
             res1.Contents = GetLeaderContent(Item);
             res1.TextHeight = settings.TextSize;
 
-            if (Item.Serie == ProductSeries.Standart)
+            if (Item.Serie == ProductSeries.GS)
             {
                 Matrix3d rotationMatrixPoint3dX = Matrix3d.Rotation((90 * (Math.PI / 180.0)), Vector3d.XAxis, Point3d.Origin);
                 res1.TransformBy(rotationMatrixPoint3dX);             

@@ -284,13 +284,13 @@ namespace LandaTo.Core
                 Point3d pp2 = new Point3d(pp1.X + mainBox.YAxis.X, pp1.Y + mainBox.YAxis.Y, pp1.Z + mainBox.YAxis.Z);
                 if (pp1.SelfDistance() < pp2.SelfDistance())
                 {
-                    result.Direction = LandaTo.Models.Enums.ProductDirection.y;
-                    result.Rotation = LandaTo.Models.Enums.ProductRotation.n;
+                    result.Direction = LandaTo.Models.Enums.ProductDirection.Horizontal;
+                    result.Rotation = LandaTo.Models.Enums.ProductRotation.Left;
                 }
                 else
                 {
-                    result.Direction = LandaTo.Models.Enums.ProductDirection.y;
-                    result.Rotation = LandaTo.Models.Enums.ProductRotation.p;
+                    result.Direction = LandaTo.Models.Enums.ProductDirection.Horizontal;
+                    result.Rotation = LandaTo.Models.Enums.ProductRotation.Right;
                 }
             }
             else
@@ -299,13 +299,13 @@ namespace LandaTo.Core
                 Point3d pp2 = new Point3d(pp1.X + mainBox.XAxis.X, pp1.Y + mainBox.XAxis.Y, pp1.Z + mainBox.XAxis.Z);
                 if (pp1.SelfDistance() > pp2.SelfDistance())
                 {
-                    result.Direction = LandaTo.Models.Enums.ProductDirection.x;
-                    result.Rotation = LandaTo.Models.Enums.ProductRotation.n;
+                    result.Direction = LandaTo.Models.Enums.ProductDirection.Vertical;
+                    result.Rotation = LandaTo.Models.Enums.ProductRotation.Left;
                 }
                 else
                 {
-                    result.Direction = LandaTo.Models.Enums.ProductDirection.x;
-                    result.Rotation = LandaTo.Models.Enums.ProductRotation.p;
+                    result.Direction = LandaTo.Models.Enums.ProductDirection.Vertical;
+                    result.Rotation = LandaTo.Models.Enums.ProductRotation.Right;
                 }
             }
             return result;
@@ -327,30 +327,30 @@ namespace LandaTo.Core
             }
             switch (pType)
             {
-                case LandaTo.Models.Enums.ProductTypes.StraightHorizontalWidthFlatbar:
-                case LandaTo.Models.Enums.ProductTypes.StraightVerticalWidthFlatbar:
+                case LandaTo.Models.Enums.ProductTypes.HorizontalElbow:
+                case LandaTo.Models.Enums.ProductTypes.HorizontalPanelTransformer:
                     result.A = size.A - correctionValueBeforeAngle;
                     result.B = size.B - correctionValueBeforeAngle;
                     break;
-                case LandaTo.Models.Enums.ProductTypes.StraightHorizontalWidthBar:
-                case LandaTo.Models.Enums.ProductTypes.StraightVerticalWidthBar:
+                case LandaTo.Models.Enums.ProductTypes.VerticalElbow:
+                case LandaTo.Models.Enums.ProductTypes.VerticalPanelTransformer:
                     result.A = size.A - correctionValueBeforeAngle2;
                     result.B = size.B - correctionValueBeforeAngle2;
                     break;
-                case LandaTo.Models.Enums.ProductTypes.EdgeHorizontalWidthFlatbar:
+                case LandaTo.Models.Enums.ProductTypes.HorizontalT:
                     result.A = size.A / 2;
                     result.B = size.B + correctionValueBeforeAngle;
                     break;
-                case LandaTo.Models.Enums.ProductTypes.EdgeHorizontalWidthBar:
+                case LandaTo.Models.Enums.ProductTypes.VerticalT:
                     result.A = size.A / 2;
                     result.B = size.B + correctionValueBeforeAngle2;
                     break;
-                case LandaTo.Models.Enums.ProductTypes.VerticalElbowWidthFlatbar:
+                case LandaTo.Models.Enums.ProductTypes.HorizontalOffset:
                     result.A = size.A - correctionValueBeforeAngle;
                     result.B = size.B - correctionValueBeforeAngle;
                     result.C = size.C;
                     break;
-                case LandaTo.Models.Enums.ProductTypes.VerticalElbowWidthBar:
+                case LandaTo.Models.Enums.ProductTypes.VerticalOffset:
                     result.A = size.A - correctionValueBeforeAngle2;
                     result.B = size.B - correctionValueBeforeAngle2;
                     result.C = size.C;
@@ -363,28 +363,28 @@ namespace LandaTo.Core
         {
             string result = "X";
 
-            if (serie == LandaTo.Models.Enums.ProductSeries.BB18)
+            if (serie == LandaTo.Models.Enums.ProductSeries.GS)
             {
                 switch (direction)
                 {
-                    case LandaTo.Models.Enums.ProductDirection.y:
+                    case LandaTo.Models.Enums.ProductDirection.Horizontal:
                         switch (rotation)
                         {
-                            case LandaTo.Models.Enums.ProductRotation.n:
+                            case LandaTo.Models.Enums.ProductRotation.Left:
                                 result = "Yn";
                                 break;
-                            case LandaTo.Models.Enums.ProductRotation.p:
+                            case LandaTo.Models.Enums.ProductRotation.Right:
                                 result = "Y";
                                 break;
                         }
                         break;
-                    case LandaTo.Models.Enums.ProductDirection.x:
+                    case LandaTo.Models.Enums.ProductDirection.Vertical:
                         switch (rotation)
                         {
-                            case LandaTo.Models.Enums.ProductRotation.n:
+                            case LandaTo.Models.Enums.ProductRotation.Left:
                                 result = "Xn";
                                 break;
-                            case LandaTo.Models.Enums.ProductRotation.p:
+                            case LandaTo.Models.Enums.ProductRotation.Right:
                                 result = "X";
                                 break;
                         }
@@ -394,24 +394,24 @@ namespace LandaTo.Core
             }
             switch (direction)
             {
-                case LandaTo.Models.Enums.ProductDirection.y:
+                case LandaTo.Models.Enums.ProductDirection.Horizontal:
                     switch (rotation)
                     {
-                        case LandaTo.Models.Enums.ProductRotation.n:
+                        case LandaTo.Models.Enums.ProductRotation.Left:
                             result = "Y";
                             break;
-                        case LandaTo.Models.Enums.ProductRotation.p:
+                        case LandaTo.Models.Enums.ProductRotation.Right:
                             result = "Yn";
                             break;
                     }
                     break;
-                case LandaTo.Models.Enums.ProductDirection.x:
+                case LandaTo.Models.Enums.ProductDirection.Vertical:
                     switch (rotation)
                     {
-                        case LandaTo.Models.Enums.ProductRotation.n:
+                        case LandaTo.Models.Enums.ProductRotation.Left:
                             result = "Xn";
                             break;
-                        case LandaTo.Models.Enums.ProductRotation.p:
+                        case LandaTo.Models.Enums.ProductRotation.Right:
                             result = "X";
                             break;
                     }

@@ -73,70 +73,70 @@ namespace LandaTo.Core
             ObjectId entityId = ObjectId.Null;
             switch (item.Type)
             {
-                case ProductTypes.FLAT1:
-                case ProductTypes.FLAT2:
-                case ProductTypes.FLAT3:
-                case ProductTypes.FLAT4:
+                case ProductTypes.StandardLength:
+                case ProductTypes.StandardLengthBoltOn:
+                case ProductTypes.NonStandardLength:
+                case ProductTypes.NonStandardLengthBoltOn:
                     DCDrawFlatItem drawObjFlat = new DCDrawFlatItem(item, box, point);
                     entityId = drawObjFlat.Draw();
                     break;
-                case ProductTypes.ELBOW1:
-                case ProductTypes.ELBOW2:
+                case ProductTypes.HorizontalElbow:
+                case ProductTypes.VerticalElbow:
                     DCDrawElbow drawObjElbow = new DCDrawElbow(item, box, point);
                     entityId = drawObjElbow.Draw();
                     break;
-                case ProductTypes.OFFSET1:
-                case ProductTypes.OFFSET2:
+                case ProductTypes.HorizontalOffset:
+                case ProductTypes.VerticalOffset:
                     DCDrawOffset drawObjOffset = new DCDrawOffset(item, box, point);
                     entityId = drawObjOffset.Draw();
                     break;
-                case ProductTypes.T1:
-                case ProductTypes.T2:
+                case ProductTypes.HorizontalT:
+                case ProductTypes.VerticalT:
                     DCDrawT drawObjT = new DCDrawT(item, box, point);
                     entityId = drawObjT.Draw();
                     break;
-                case ProductTypes.HAZNE:
+                case ProductTypes.Reduction:
                     DCDrawReduction drawObjReduction = new DCDrawReduction(item, box, point, connectedItem.Stream);
                     entityId = drawObjReduction.Draw();
                     break;
-                case ProductTypes.FIREBARRIER:
+                case ProductTypes.FireBarrier:
                     DCDrawFireBarrier drawObjFireBarrier = new DCDrawFireBarrier(item, box, point);
                     entityId = drawObjFireBarrier.Draw();
                     break;
-                case ProductTypes.ENDCUP:
+                case ProductTypes.EndCap:
                     DCDrawEndCup drawObjEndCup = new DCDrawEndCup(item, box, point);
                     entityId = drawObjEndCup.Draw();
                     break;
-                case ProductTypes.EXPANSION1:
-                case ProductTypes.EXPANSION2:
-                case ProductTypes.EXPANSIONFLAT:
+                case ProductTypes.HorizontalExpansion:
+                case ProductTypes.VerticalExpansion:
+                case ProductTypes.MechanicalExpansion:
                     DCDrawExpansionItem drawObjExpansion12 = new DCDrawExpansionItem(item, box, point);
                     entityId = drawObjExpansion12.Draw();
                     break;
-                case ProductTypes.TRANSPOSE:
+                case ProductTypes.Transposition:
                     DCDrawTransposition drawObjTranspose = new DCDrawTransposition(item, box, point);
                     entityId = drawObjTranspose.Draw();
                     break;
-                case ProductTypes.CASTRESIN:
+                case ProductTypes.CastResinTransformer:
                     DCDrawCastResin drawObjCastResin = new DCDrawCastResin(item, box, point, IsItemLast);
                     entityId = drawObjCastResin.Draw();
                     break;
-                case ProductTypes.PANELTRANSFORMER:
+                case ProductTypes.PanelTransformer:
                     DCDrawPanelTransformer drawObjPanelTrans = new DCDrawPanelTransformer(item, box, point, IsItemLast);
                     entityId = drawObjPanelTrans.Draw();
                     break;
-                case ProductTypes.PANELELBOW1:
-                case ProductTypes.PANELELBOW2:
+                case ProductTypes.HorizontalPanelTransformer:
+                case ProductTypes.VerticalPanelTransformer:
                     DCDrawPanelTransformerElbow drawObjPanelTransElbow = new DCDrawPanelTransformerElbow(item, box, point, IsItemLast);
                     entityId = drawObjPanelTransElbow.Draw();
                     break;
-                case ProductTypes.FEEDUNIT:
-                case ProductTypes.FEEDUNITELBOW:
+                case ProductTypes.FeedUnit:
+                case ProductTypes.CenterFeedUnit:
                     DCDrawFeedUnit drawObjFeedUnit = new DCDrawFeedUnit(item, box, point, IsItemLast);
                     entityId = drawObjFeedUnit.Draw();
                     break;
-                case ProductTypes.STANDARTTAP:
-                case ProductTypes.ELBOWTAP:
+                case ProductTypes.PluginTapOffBox:
+                case ProductTypes.BoltOnTapOffBox:
                     DCDrawTapOfBox drawObjTapOfBox = new DCDrawTapOfBox(item);
                     entityId = drawObjTapOfBox.Draw();
                     break;
@@ -168,21 +168,21 @@ namespace LandaTo.Core
                     SELNOZOItem k1itemflat3 = null;
                     SELNOZOItem k1itemflat1 = null;
 
-                    if (tempItem.Serie == ProductSeries.SERIE1)
+                    if (tempItem.Serie == ProductSeries.GS)
                     {
-                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT3, ProductRotation.Rotation0, tempItem.Stream);
-                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT1, ProductRotation.Rotation0, tempItem.Stream);
+                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.NonStandardLength, ProductRotation.Flat, tempItem.Stream);
+                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.StandardLength, ProductRotation.Flat, tempItem.Stream);
                     }
                     else
                     {
-                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT1, ProductRotation.Rotation0, tempItem.Stream);
-                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.FLAT3, ProductRotation.Rotation0, tempItem.Stream);
+                        k1itemflat1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.StandardLength, ProductRotation.Flat, tempItem.Stream);
+                        k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.NonStandardLength, ProductRotation.Flat, tempItem.Stream);
                     }
 
-                    SELNOZOItem k1itemelbow1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.ELBOW1, ProductRotation.Rotation90, tempItem.Stream);
-                    SELNOZOItem k1itemelbow2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.ELBOW1, ProductRotation.Rotation180, tempItem.Stream);
-                    SELNOZOItem k1itemoffset1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.OFFSET1, ProductRotation.Rotation90, tempItem.Stream);
-                    SELNOZOItem k1itemoffset2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.OFFSET1, ProductRotation.Rotation180, tempItem.Stream);
+                    SELNOZOItem k1itemelbow1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Left, tempItem.Stream);
+                    SELNOZOItem k1itemelbow2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Right, tempItem.Stream);
+                    SELNOZOItem k1itemoffset1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Left, tempItem.Stream);
+                    SELNOZOItem k1itemoffset2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Right, tempItem.Stream);
 
                     #region Bağlantı Rölesi
 
@@ -249,7 +249,7 @@ namespace LandaTo.Core
                             SELNOZOAutoDrawingLine prevLine = lines[i - 1];
                             if (i == 1)
                             {
-                                if (prevLine.Direction == ProductDirection.X_Axis)
+                                if (prevLine.Direction == ProductDirection.Vertical)
                                     prevLine.Length += profileHeight;
                                 else
                                     prevLine.Length += profileWidth;
@@ -258,12 +258,12 @@ namespace LandaTo.Core
                             }
                             SELNOZOAutoDrawingLine prevLinePrev = lines[i - 2];
 
-                            if (prevLine.Direction == ProductDirection.X_Axis)
+                            if (prevLine.Direction == ProductDirection.Vertical)
                                 prevLine.Length += profileHeight;
                             else
                                 prevLine.Length += profileWidth;
 
-                            if (prevLinePrev.Direction == ProductDirection.X_Axis)
+                            if (prevLinePrev.Direction == ProductDirection.Vertical)
                                 prevLine.Length += profileHeight;
                             else
                                 prevLine.Length += profileWidth;
@@ -271,7 +271,7 @@ namespace LandaTo.Core
 
                             if (i == lines.Count - 1)
                             {
-                                if (prevLine.Direction == ProductDirection.X_Axis)
+                                if (prevLine.Direction == ProductDirection.Vertical)
                                     thisLine.Length += profileHeight;
                                 else
                                     thisLine.Length += profileWidth;
@@ -282,7 +282,7 @@ namespace LandaTo.Core
                     {
                         SELNOZOAutoDrawingLine firstLine = lines[0];
                         SELNOZOAutoDrawingLine secondLine = lines[1];
-                        if (firstLine.Direction == ProductDirection.X_Axis)
+                        if (firstLine.Direction == ProductDirection.Vertical)
                         {
                             firstLine.Length += profileHeight;
                             secondLine.Length += profileHeight;
@@ -303,29 +303,29 @@ namespace LandaTo.Core
 
                     for (int i = 0; i < lines.Count; i++)
                     {
-                        if (tempItem.Serie == ProductSeries.SERIE1 && tempItem.Connection == false)
+                        if (tempItem.Serie == ProductSeries.GS && tempItem.Connection == false)
                         {
-                            if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation0))
+                            if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Left) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Right) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Flat))
                             {
                                 currentItem = k1itemelbow1;
                             }
-                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation90))
+                            else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Flat) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Left))
                             {
                                 currentItem = k1itemoffset1;
                             }
-                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation180))
+                            else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Flat) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
                                 currentItem = k1itemoffset2;
                             }
-                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation270) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation270))
+                            else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
                                 currentItem = k1itemelbow2;
                             }
@@ -340,21 +340,21 @@ namespace LandaTo.Core
                         }
                         else
                         {
-                            if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation0))
+                            if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Left) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Right) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Flat))
                             {
                                 currentItem = k1itemelbow1;
                             }
-                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation180) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation90))
+                            else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Flat) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Left))
                             {
                                 currentItem = k1itemoffset2;
                             }
-                            else if ((lines[i].Direction == ProductDirection.Z_Axis && lines[i].Rotation == ProductRotation.Rotation0) ||
-                                (lines[i].Direction == ProductDirection.Y_Axis && lines[i].Rotation == ProductRotation.Rotation90) ||
-                                (lines[i].Direction == ProductDirection.X_Axis && lines[i].Rotation == ProductRotation.Rotation180))
+                            else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Flat) ||
+                                (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
+                                (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
                                 currentItem = k1itemoffset1;
                             }

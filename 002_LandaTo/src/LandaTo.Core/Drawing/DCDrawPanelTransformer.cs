@@ -47,7 +47,7 @@ namespace LandaTo.Core.Drawing
                 solidT.TransformBy(Matrix3d.Displacement(vector));
             }
 
-            if (Item.Serie == ProductSeries.Brass && !Item.Connection)
+            if (Item.Serie == ProductSeries.GS && !Item.Connection)
             {
                 solidT.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
@@ -64,11 +64,11 @@ namespace LandaTo.Core.Drawing
                 section = arxManager.CreateRegion(profileSize.Width, profileSize.Height);
             }
 
-            if (Item.Serie == ProductSeries.Brass && !Item.Connection)
+            if (Item.Serie == ProductSeries.GS && !Item.Connection)
             {
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
-            else if (Item.Serie == ProductSeries.Aluminum && !Item.Connection)
+            else if (Item.Serie == ProductSeries.GGD && !Item.Connection)
             {
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             } 

@@ -30,7 +30,7 @@ namespace LandaTo.Core.Drawing
             ObjectId rId = ObjectId.Null;
             var profileSize = SELNOZOSettings.GetProfileSize(Item.Serie, Item.Conductive, Item.Stream);
 
-            if (Item.Serie == ProductSeries.Brass)
+            if (Item.Serie == ProductSeries.GS)
             {
                 Item.Size.B = Item.Size.B - profileSize.Height;
             }
@@ -48,11 +48,11 @@ namespace LandaTo.Core.Drawing
                 section = arxManager.CreateRegion(profileSize.Width, profileSize.Height);
             }
 
-            if (Item.Serie == ProductSeries.Brass && !Item.Connection)
+            if (Item.Serie == ProductSeries.GS && !Item.Connection)
             {
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
-            else if (Item.Serie == ProductSeries.Aluminum && !Item.Connection)
+            else if (Item.Serie == ProductSeries.GGD && !Item.Connection)
             {
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             } 

@@ -36,11 +36,11 @@ namespace LandaTo.Core.Drawing
                 c = arxManager.CreateRegion(Profile.Width, Profile.Height);
             }
 
-            if (Item.Serie == ProductSeries.KWH && Item.Connection)
+            if (Item.Serie == ProductSeries.GS && Item.Connection)
             {
                 c.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
-            else if (Item.Serie == ProductSeries.BWH && Item.Connection)
+            else if (Item.Serie == ProductSeries.GGD && Item.Connection)
             {
                 c.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }

@@ -63,9 +63,9 @@ namespace LandaTo
             {
                 //Lisans ile ilgili kontrolleri yapıyorum.
                 var customerLicence = SELNOZOPlugin.settingsManager.GetCustomerLicence();
-                if(customerLicence.ResultType == CustomerLicenceResultTypes.Success)
+                if(customerLicence.ResultType == CustomerLicenceResultTypes.Valid)
                 {
-                    if(customerLicence.LicenceType == CustomerLicenceTypes.Usage)
+                    if(customerLicence.LicenceType == CustomerLicenceTypes.UsageRestricted)
                     {
                         customerLicence.UsageLimit = customerLicence.UsageLimit - 1;
                         if (customerLicence.UsageLimit > -1)
@@ -205,15 +205,15 @@ namespace LandaTo
 
             var excludeJointElements = new List<ProductTypes>()
             {
-                ProductTypes.BusBar,
-                ProductTypes.PVCHoleBlock,
-                ProductTypes.SBSAHoleBlock,
-                ProductTypes.ConnectionSpace
+                ProductTypes.FlexibleBars,
+                ProductTypes.PluginTapOffBox,
+                ProductTypes.BoltOnTapOffBox,
+                ProductTypes.FireBarrier
             };
 
             var jointElementAvailableItems = new List<ProjectProduct>();
 
-            foreach (var jointPart in  selnozoInstance.Products.Where(c=>c.Type==ProductTypes.JointElements))
+            foreach (var jointPart in  selnozoInstance.Products.Where(c=>c.Type==ProductTypes.JointSet))
             {
                 var jPartItemList = projectProductList.Where(c=> !excludeJointElements.Any(d=>d==c.Type) && c.Serie == jointPart.Serie && c.Conductive == jointPart.Conductive && jointPart.Variations.Any(d=>d.Stream == c.Stream));
 
@@ -236,7 +236,7 @@ namespace LandaTo
                             PriceUnit = v.PriceUnit,
                             Price = v.Price,
                             Type = jointPart.Type,
-                            Quantity = (jPart.Type==ProductTypes.BusBarConnectionJointElement || jPart.Type == ProductTypes.CuteConnectionJointElement) ? 2 : 1,
+                            Quantity = (jPart.Type==ProductTypes.HorizontalT || jPart.Type == ProductTypes.VerticalT) ? 2 : 1,
                             Stream = v.Stream,
                             Serie = jPart.Serie,
                             Size = v.DefaultSize,
@@ -358,8 +358,8 @@ namespace LandaTo
             var ed = doc.Editor;
 
             //Catalog And Visible Busbar
-            if (CatalogForm.SelectedItem.Product.Type == ProductTypes.PVCHoleBlock 
-                || CatalogForm.SelectedItem.Product.Type == ProductTypes.SBSAHoleBlock)
+            if (CatalogForm.SelectedItem.Product.Type == ProductTypes.PluginTapOffBox 
+                || CatalogForm.SelectedItem.Product.Type == ProductTypes.BoltOnTapOffBox)
             {
                 selnozoInstance.Manager.DrawItem(productToBeInserted, productToBeInsertedBox, startPoint, connectedProductInfo,false);
                 return;
@@ -463,12 +463,12 @@ namespace LandaTo
 
             var globalReverseProductTypes = new List<ProductTypes>()
             {
-                ProductTypes.CuteJoint,
-                ProductTypes.CuteAndBusBarJoint,
-                ProductTypes.BusBarJoint,
-                ProductTypes.DoubleBusBarJoint,
-                ProductTypes.CuteToStraightConnectionBase,
-                ProductTypes.BusBarTopConnection
+                ProductTypes.HorizontalElbow,
+                ProductTypes.VerticalElbow,
+                ProductTypes.HorizontalOffset,
+                ProductTypes.VerticalOffset,
+                ProductTypes.HorizontalPanelTransformer,
+                ProductTypes.VerticalPanelTransformer
             };
 
             if (globalReverseProductTypes.Contains(productToBeInserted.Type) && productToBeInserted.Connection == false)
@@ -518,9 +518,9 @@ namespace LandaTo
 
 
             var sSerie = productSerie == "GS" ? ProductSeries.GS : ProductSeries.GGD;
-            var sConductive = productConductive == "AL" ? ProductConductives.Aluminium : ProductConductives.Copper;
+            var sConductive = productConductive == "AL" ? ProductConductives.Aluminic : ProductConductives.Copper;
 
-            var products = selnozoInstance.Products.Where(c => c.Type != ProductTypes.PVCHoleBlock && c.Type != ProductTypes.SBSAHoleBlock && c.Serie == sSerie && c.Conductive == sConductive).ToList();
+            var products = selnozoInstance.Products.Where(c => c.Type != ProductTypes.PluginTapOffBox && c.Type != ProductTypes.BoltOnTapOffBox && c.Serie == sSerie && c.Conductive == sConductive).ToList();
 
             foreach (var productItem in products)
             {
@@ -683,15 +683,15 @@ namespace LandaTo
 
             var excludeJointElements = new List<ProductTypes>()
             {
-                ProductTypes.BusBar,
-                ProductTypes.PVCHoleBlock,
-                ProductTypes.SBSAHoleBlock,
-                ProductTypes.ConnectionSpace
+                ProductTypes.FlexibleBars,
+                ProductTypes.PluginTapOffBox,
+                ProductTypes.BoltOnTapOffBox,
+                ProductTypes.FireBarrier
             };
 
             var jointElementAvailableItems = new List<ProjectProduct>();
 
-            foreach (var jointPart in selnozoInstance.Products.Where(c => c.Type == ProductTypes.JointElements))
+            foreach (var jointPart in selnozoInstance.Products.Where(c => c.Type == ProductTypes.JointSet))
             {
                 var jPartItemList = projectProductList.Where(c => !excludeJointElements.Any(d => d == c.Type) && c.Serie == jointPart.Serie && c.Conductive == jointPart.Conductive && jointPart.Variations.Any(d => d.Stream == c.Stream));
 
@@ -714,7 +714,7 @@ namespace LandaTo
                             PriceUnit = v.PriceUnit,
                             Price = v.Price,
                             Type = jointPart.Type,
-                            Quantity = (jPart.Type == ProductTypes.BusBarConnectionJointElement || jPart.Type == ProductTypes.CuteConnectionJointElement) ? 2 : 1,
+                            Quantity = (jPart.Type == ProductTypes.HorizontalT || jPart.Type == ProductTypes.VerticalT) ? 2 : 1,
                             Stream = v.Stream,
                             Serie = jPart.Serie,
                             Size = v.DefaultSize,
@@ -817,7 +817,7 @@ namespace LandaTo
         [CommandMethod("SELNOZOSettings")]
         public void SELNOZOSettingsXt()
         {
-            string path = SELNOZOSettings.GetAppPath("SELNOZOSettings.Exe");
+            string path = SELNOZOSettings.GetAppPath("SELNOZOSettings.exe");
             Process myProcess = new Process();
             try
             {

@@ -19,7 +19,7 @@ namespace LandaTo.Forms
     {
         private List<Models.Product> products;
         private string ImageFolder = SELNOZOSettings.GetFolderPath("data/Images");
-        private List<ProductTypes> excludedProductTypes = new List<ProductTypes> { ProductTypes.CopperJumper };
+        private List<ProductTypes> excludedProductTypes = new List<ProductTypes> { ProductTypes.JointSet };
 
         public FrmCatalog(List<Models.Product> _products)
         {
@@ -87,7 +87,7 @@ namespace LandaTo.Forms
 
             var productList = new List<SELNOZOListViewItem>();
 
-            if (selectedProductType != ProductTypes.BEN && selectedProductType != ProductTypes.CapSealing && selectedProductType != ProductTypes.TJunction)
+            if (selectedProductType != ProductTypes.PluginTapOffBox && selectedProductType != ProductTypes.BoltOnTapOffBox && selectedProductType != ProductTypes.Reduction)
             {
 
                 var tpproducts = products.Where(c => c.Serie == selectedSerie && c.Conductive == selectedConductive && c.Type == selectedProductType).OrderByDescending(c => c.Name).ToList();
@@ -151,7 +151,7 @@ namespace LandaTo.Forms
                     return false;
                 }
 
-                var startupList = new List<ProductTypes> { ProductTypes.FlexConnector, ProductTypes.Gersbar1, ProductTypes.Gersbar2, ProductTypes.FlexConnector, ProductTypes.Flex1, ProductTypes.Flex2 };
+                var startupList = new List<ProductTypes> { ProductTypes.FlexibleBars, ProductTypes.FeedUnit, ProductTypes.CenterFeedUnit, ProductTypes.FlexibleBars, ProductTypes.CastResinTransformer, ProductTypes.PanelTransformer };
                 return startupList.Contains(_selectedItem.Product.Type);
             }
         }
@@ -246,7 +246,7 @@ namespace LandaTo.Forms
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", "http://catalog.example/Image", "RealImage", _selectedItem.Product.Id)), fullImagePath);
+                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "RealImage", _selectedItem.Product.Id)), fullImagePath);
                 }
             }
 
@@ -254,7 +254,7 @@ namespace LandaTo.Forms
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", "http://catalog.example/Image", "TechnicalImage", _selectedItem.Product.Id)), techImagePath);
+                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "TechnicalImage", _selectedItem.Product.Id)), techImagePath);
                 }
             }
 
@@ -304,75 +304,75 @@ namespace LandaTo.Forms
 
             switch (product.Type)
             {
-                case ProductTypes.Vertical:
-                case ProductTypes.Vertical2:
+                case ProductTypes.StandardLength:
+                case ProductTypes.StandardLengthBoltOn:
                     sizeA.Enabled = false;
                     properties.Add(sizeA);
                     break;
-                case ProductTypes.Parallel:
-                case ProductTypes.Parallel2:
+                case ProductTypes.NonStandardLength:
+                case ProductTypes.NonStandardLengthBoltOn:
 
                     properties.Add(sizeA);
                     break;
-                case ProductTypes.AReducer:
-                case ProductTypes.BReducer:
+                case ProductTypes.HorizontalElbow:
+                case ProductTypes.VerticalElbow:
                     properties.Add(sizeA);
                     properties.Add(sizeB);
                     properties.Add(angle);
                     break;
-                case ProductTypes.AAReducer:
-                case ProductTypes.BBReducer:
+                case ProductTypes.HorizontalOffset:
+                case ProductTypes.VerticalOffset:
                     properties.Add(sizeA);
                     properties.Add(sizeB);
                     properties.Add(sizeC);
                     properties.Add(angle);
                     break;
-                case ProductTypes.T1:
-                case ProductTypes.T2:
+                case ProductTypes.HorizontalT:
+                case ProductTypes.VerticalT:
 
                     properties.Add(sizeA);
                     properties.Add(sizeB);
                     break;
 
-                case ProductTypes.FlexConnector:
-                case ProductTypes.Flex1:
-                case ProductTypes.BEN:
+                case ProductTypes.FlexibleBars:
+                case ProductTypes.CastResinTransformer:
+                case ProductTypes.PluginTapOffBox:
                     sizeA.Enabled = false;
                     properties.Add(sizeA);
                     break;
 
-                case ProductTypes.Gersbar1:
+                case ProductTypes.FeedUnit:
                     sizeA.Enabled = false;
                     properties.Add(sizeA);
 
                     break;
-                case ProductTypes.Gersbar2:
+                case ProductTypes.CenterFeedUnit:
                     sizeA.Enabled = false;
                     properties.Add(sizeA);
 
                     break;
 
-                case ProductTypes.Flex2:
+                case ProductTypes.PanelTransformer:
                     properties.Add(sizeA);
                     break;
 
-                case ProductTypes.AJumper:
-                    properties.Add(sizeA);
-                    properties.Add(sizeB);
-                    properties.Add(angle);
-                    break;
-
-                case ProductTypes.BJumper:
+                case ProductTypes.HorizontalPanelTransformer:
                     properties.Add(sizeA);
                     properties.Add(sizeB);
                     properties.Add(angle);
                     break;
 
-                case ProductTypes.CapSealing:
+                case ProductTypes.VerticalPanelTransformer:
+                    properties.Add(sizeA);
+                    properties.Add(sizeB);
+                    properties.Add(angle);
+                    break;
+
+                case ProductTypes.BoltOnTapOffBox:
                     properties.Add(sizeA);
                     break;
 
-                case ProductTypes.TJunction:
+                case ProductTypes.Reduction:
                     properties.Add(sizeA);
                     properties.Add(sizeB);
                     break;

@@ -50,7 +50,7 @@ namespace LandaTo.Core.Drawing
             leader.Contents = arxManager.GetLeaderContent(Item);
             leader.TextHeight = 25d;
 
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 var rotationMatrixLeader = Matrix3d.Rotation(Math.PI / 2, Vector3d.XAxis, Point3d.Origin);
 

@@ -47,11 +47,11 @@ namespace LandaTo.Core.Drawing
 
             #region [The Being End Of The Product Rotation]
 
-            if (this.Item.Serie == ProductSeries.KL && !this.Item.Connection)
+            if (this.Item.Serie == ProductSeries.GS && !this.Item.Connection)
             {
                 region.TransformBy(this.arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
-            else if (this.Item.Serie == ProductSeries.F && !this.Item.Connection)
+            else if (this.Item.Serie == ProductSeries.GGD && !this.Item.Connection)
             {
                 region.TransformBy(this.arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
@@ -63,7 +63,7 @@ namespace LandaTo.Core.Drawing
             #region [RE-TYPE-D]
 
             Solid3d reTypeD = null;
-            if (this.Item.Type == ProductTypes.ReTypeD)
+            if (this.Item.Type == ProductTypes.MechanicalExpansion)
             {
                 string reTypePath = string.Format("Data\\Regions\\{0}\\D{1}.dxf", this.Item.Serie.ToString().ToLower(), fixedVariableSize.Height);
                 if (SELNOZOSettings.CheckFileExist(reTypePath))
@@ -108,7 +108,7 @@ namespace LandaTo.Core.Drawing
             result.Add(dimensionBottom);
             result.Add(region3d);
 
-            if (this.Item.Type == ProductTypes.ReTypeD)
+            if (this.Item.Type == ProductTypes.MechanicalExpansion)
             {
                 result.Add(reTypeD);
             }

@@ -36,7 +36,7 @@ namespace LandaTo.Core.Drawing
             #region [Begining Constants & Create Region by Importing From Dxf File]
 
             ProductBoxSize itemSize = SELNOZOSettings.GetFeedUnitSizes(this.Item.Serie, this.Item.Conductive, this.Item.Stream);
-            if (this.Item.Type == ProductTypes.Bushing2CenterFeedUnit)
+            if (this.Item.Type == ProductTypes.CenterFeedUnit)
                 itemSize = SELNOZOSettings.GetCenterFeedUnitSizes(this.Item.Serie, this.Item.Conductive, this.Item.Stream);
 
             ProductProfileSize profileSize = SELNOZOSettings.GetProfileSize(this.Item.Serie, this.Item.Conductive, this.Item.Stream);
@@ -55,11 +55,11 @@ namespace LandaTo.Core.Drawing
 
             #region [The Being End Of The Product Rotation]
 
-            if (this.Item.Serie == ProductSeries.KL && !this.Item.Connection)
+            if (this.Item.Serie == ProductSeries.GS && !this.Item.Connection)
             {
                 region.TransformBy(this.arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
-            else if (this.Item.Serie == ProductSeries.F && !this.Item.Connection)
+            else if (this.Item.Serie == ProductSeries.GGD && !this.Item.Connection)
             {
                 region.TransformBy(this.arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
@@ -75,13 +75,13 @@ namespace LandaTo.Core.Drawing
             double SizeZ = itemSize.Z;
             double halfSizeZ = SizeZ / 2;
 
-            double pullWidth = this.Item.Serie == ProductSeries.KL ? SizeY : SizeX;
+            double pullWidth = this.Item.Serie == ProductSeries.GS ? SizeY : SizeX;
 
             #endregion [Get Constants From ProductSize]
 
             double bIndex = 60;
             double collectionIndex = this.Item.Size.A + SizeZ;
-            if (this.Item.Type == ProductTypes.Bushing2CenterFeedUnit)
+            if (this.Item.Type == ProductTypes.CenterFeedUnit)
             {
                 collectionIndex = this.Item.Size.A + SizeZ + this.Item.Size.B;
                 halfSizeZ = halfSizeZ + this.Item.Size.A;
@@ -129,11 +129,11 @@ namespace LandaTo.Core.Drawing
 
             #region OnSide
 
-            if (this.Item.Serie == ProductSeries.KL)
+            if (this.Item.Serie == ProductSeries.GS)
             {
-                Matrix3d rotateIndex = Matrix3d.Rotation(90.ConvertToRadian(), Vector3d.XAxis, Point3d.Origin);
+                Matrix3d rotateIndex = Matrix3d.Rotation(SELNOZOArxUtil.DegreeToRadian(90), Vector3d.XAxis, Point3d.Origin);
                 product.TransformBy(rotateIndex);
-                rotateIndex = Matrix3d.Rotation(-90.ConvertToRadian(), Vector3d.YAxis, Point3d.Origin);
+                rotateIndex = Matrix3d.Rotation(-SELNOZOArxUtil.DegreeToRadian(90), Vector3d.YAxis, Point3d.Origin);
                 product.TransformBy(rotateIndex);
 
                 Vector3d vector = Point3d.Origin.GetVectorTo(new Point3d(-60 + 5, -(pullWidth / 2), bIndex));
@@ -141,7 +141,7 @@ namespace LandaTo.Core.Drawing
             }
             else
             {
-                Matrix3d rotateIndex = Matrix3d.Rotation(-90.ConvertToRadian(), Vector3d.YAxis, Point3d.Origin);
+                Matrix3d rotateIndex = Matrix3d.Rotation(-SELNOZOArxUtil.DegreeToRadian(90), Vector3d.YAxis, Point3d.Origin);
                 product.TransformBy(rotateIndex);
 
                 Vector3d vector = Point3d.Origin.GetVectorTo(new Point3d(-(pullWidth / 2), 60 - 5, bIndex));
@@ -155,7 +155,7 @@ namespace LandaTo.Core.Drawing
 
             List<Polyline3d> dimensionBottom = new List<Polyline3d>();
             dimensionBottom.Add(this.arxManager.CreateVectorPoly(SELNOZOBox.Z, connectionCollection[connectionCollection.Count - 1]));
-            if (this.Item.Type == ProductTypes.Bushing2CenterFeedUnit)
+            if (this.Item.Type == ProductTypes.CenterFeedUnit)
             {
                 dimensionBottom.Add(this.arxManager.CreateVectorPoly(SELNOZOBox.Zn, connectionCollection[0]));
             }
@@ -187,7 +187,7 @@ namespace LandaTo.Core.Drawing
 
                 #region [Move To Point Index On Specified Box]
 
-                if (this.IsLast && this.Item.Type != ProductTypes.Bushing2CenterFeedUnit)
+                if (this.IsLast && this.Item.Type != ProductTypes.CenterFeedUnit)
                 {
                     this.arxManager.TransformEntity(transformedId,
                         Matrix3d.AlignCoordinateSystem(

@@ -34,7 +34,7 @@ namespace LandaTo.Core.Drawing
 
             var topBar = new Solid3d();
 
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 topBar.CreateBox(boxWidth, boxHeight, boxLength);
             }
@@ -63,7 +63,7 @@ namespace LandaTo.Core.Drawing
 
             Vector3d vectorLeader;
 
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 vectorLeader = Point3d.Origin.GetVectorTo(new Point3d(-55d, -(topSide.Width / 2 + 25), 10d));
             }

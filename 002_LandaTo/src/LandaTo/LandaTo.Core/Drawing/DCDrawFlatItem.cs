@@ -34,12 +34,12 @@ namespace LandaTo.Core.Drawing
             {
                 region = arxManager.CreateRegion(profileRect.Width, profileRect.Height);
             }
-            if(Item.Serie == ProductSeries.KU 
+            if(Item.Serie == ProductSeries.GS 
                 && !Item.Connection)
             {
                 region.TransformBy(arxManager.RotationMatrix(new Point3d(0.0, 0.0, 1.0), 180.0));
             }
-            else if(Item.Serie == ProductSeries.GK
+            else if(Item.Serie == ProductSeries.GGD
                 && !Item.Connection)
             {
                 region.TransformBy(arxManager.RotationMatrix(new Point3d(0.0, 0.0, 1.0), 180.0));
@@ -56,8 +56,8 @@ namespace LandaTo.Core.Drawing
             var insideItemHeight = 0.0;
             var insideItemcy = 0.0;
             var itemCable = new List<Polyline3d>();
-            var isSeparatedConnection = Item.Type == ProductTypes.SeparatedTee || Item.Type == ProductTypes.SeparatedLeft;
-            if(Item.Serie == ProductSeries.KU)
+            var isSeparatedConnection = Item.Type == ProductTypes.StandardLengthBoltOn || Item.Type == ProductTypes.NonStandardLengthBoltOn;
+            if(Item.Serie == ProductSeries.GS)
             {
                 var inboxLocations = new List<int> { 225, 1225, 2225, 3225 };
                 var outboxLocations = new List<int> { 775, 1775, 2775, 3775 };

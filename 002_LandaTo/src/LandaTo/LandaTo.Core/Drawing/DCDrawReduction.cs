@@ -30,7 +30,7 @@ namespace LandaTo.Core.Drawing
         public ObjectId Draw()
         {
             //For NP10-5, horizontal position
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 Item.Size.B = Item.Size.A / 2;
                 Item.Size.A = Item.Size.B;
@@ -51,11 +51,11 @@ namespace LandaTo.Core.Drawing
                 topRegion = arxManager.CreateRegion(topSide.Width, topSide.Height);
             }
 
-            if (Item.Serie == ProductSeries.NP10 && Item.Connection == false)
+            if (Item.Serie == ProductSeries.GS && Item.Connection == false)
             {
                 topRegion.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180d));
             }
-            else if (Item.Serie == ProductSeries.EVA && Item.Connection == false)
+            else if (Item.Serie == ProductSeries.GGD && Item.Connection == false)
             {
                 topRegion.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180d));
             }
@@ -74,11 +74,11 @@ namespace LandaTo.Core.Drawing
                 neutralRegion = arxManager.CreateRegion(neutralSide.Width, neutralSide.Height);
             }
 
-            if (Item.Serie == ProductSeries.NP10 && Item.Connection == false)
+            if (Item.Serie == ProductSeries.GS && Item.Connection == false)
             {
                 neutralRegion.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180d));
             }
-            else if (Item.Serie == ProductSeries.EVA && Item.Connection == false)
+            else if (Item.Serie == ProductSeries.GGD && Item.Connection == false)
             {
                 neutralRegion.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180d));
             }
@@ -99,7 +99,7 @@ namespace LandaTo.Core.Drawing
             //Displacement for parent box************************************************************************
             Point3d displacementPoint;
 
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 displacementPoint = new Point3d((topSide.Width - neutralSide.Width) / 2, 0, Item.Size.A);
             }
@@ -133,7 +133,7 @@ namespace LandaTo.Core.Drawing
             }
 
             //resizable box topside and neutral side
-            var actualWidth = Item.Serie == ProductSeries.NP10 ? bh : bw;
+            var actualWidth = Item.Serie == ProductSeries.GS ? bh : bw;
 
             var box = new Solid3d();
 
@@ -159,7 +159,7 @@ namespace LandaTo.Core.Drawing
             leader.Contents = arxManager.GetLeaderContent(Item);
             leader.TextHeight = 25d;
 
-            if (Item.Serie == ProductSeries.NP10)
+            if (Item.Serie == ProductSeries.GS)
             {
                 var rotationMatrixLeader = Matrix3d.Rotation(Math.PI / 2, Vector3d.XAxis, Point3d.Origin);
 
@@ -211,7 +211,7 @@ namespace LandaTo.Core.Drawing
 
                 var matrix1 = SELNOZOBox.Z.ToMatrix3d().Inverse();
                 var matrix2 = Box.ToMatrix3d().Inverse();
-                if (IsLast && Item.Type != ProductTypes.EndCup)
+                if (IsLast && Item.Type != ProductTypes.EndCap)
                 {
                     arxManager.TransformEntity(blockId, Matrix3d.AlignCoordinateSystem(topCollection[topCollection.Count - 1], matrix1.CoordinateSystem3d.Xaxis, matrix1.CoordinateSystem3d.Yaxis, matrix1.CoordinateSystem3d.Zaxis, Point, matrix2.CoordinateSystem3d.Xaxis, matrix2.CoordinateSystem3d.Yaxis, matrix2.CoordinateSystem3d.Zaxis.Negate()));
                 }

@@ -26,7 +26,7 @@ namespace LandaTo.Core.Drawing
 
             this.Item = item;
 
-            this.IsBoldOn = item.Type == ProductTypes.ReversTapOfBoxLeftTop;
+            this.IsBoldOn = item.Type == ProductTypes.BoltOnTapOffBox;
         }
 
         public ObjectId Draw()
