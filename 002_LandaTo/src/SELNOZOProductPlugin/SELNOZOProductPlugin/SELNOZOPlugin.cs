@@ -963,7 +963,7 @@ namespace LandaTo
             if (newLineSelectResult.Status != PromptStatus.OK)
                 return;
 
-            if (newLineSelectResult.StringResult != "Yes")
+            if (newLineSelectResult.StringResult == "Yes")
             {
 
                 PromptResult prResult = ed.GetString(rm.GetString("pleaseEnterNewLineName"));

@@ -1,0 +1,345 @@
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using LandaTo.BLL;
+using LandaTo.Core.Extensions;
+using LandaTo.Core.Models;
+using LandaTo.Core.Settings;
+using LandaTo.Forms;
+using LandaTo.Models;
+using LandaTo.Models.Enums;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace LandaTo.Tests
+{
+    /// <summary>The plug-in's jobs, run through SELNOZOPlugin as the AutoCAD host joins it.</summary>
+    public class PluginTests : IDisposable
+    {
+        static readonly StringWriter output = new StringWriter();
+        static readonly TextWriter console = Console.Out;
+
+        static bool loaded;
+
+        public PluginTests()
+        {
+            TestEnvironment.Use();
+            if (!loaded)
+            {
+                // The plug-in starts from the code's own settings, not from what other tests stored.
+                File.Delete(Path.Combine(TestEnvironment.DataFolder, "settings.json"));
+                Console.SetOut(output);
+                Load();
+                loaded = true;
+            }
+            CommandLine.NewDocument();
+            Console.SetOut(output);
+            output.GetStringBuilder().Clear();
+        }
+
+        // Kept apart from Use(): mono may initialise SELNOZOPlugin's statics when it compiles a method that names it.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static void Load()
+        {
+            CommandLine.Load(typeof(SELNOZOPlugin).Assembly.Location);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+        }
+
+        // Runs a command, the given lines answering its prompts; returns what it printed.
+        static string Run(string command, params string[] answers)
+        {
+            CommandLine.In = new StringReader(string.Join("\n", answers) + "\n");
+            output.GetStringBuilder().Clear();
+            CommandLine.Execute(command);
+            return output.ToString();
+        }
+
+        static T Control<T>(string name) where T : Control => (T)SELNOZOPlugin.CatalogForm.Controls.Find(name, true)[0];
+
+        static void Pick(string combo, Func<object, bool> match)
+        {
+            var box = Control<ComboBox>(combo);
+            box.SelectedIndex = box.Items.Cast<object>().ToList().FindIndex(i => match(i));
+        }
+
+        // Chooses a product in the palette, as a user does from top to bottom.
+        static void Choose(ProductTypes type, ProductRotation rotation = ProductRotation.Flat, int stream = 1000)
+        {
+            Run("ShowSELNOZOPanel");
+            Pick("cmbSerie", i => (ProductSeries)i == ProductSeries.GS);
+            Pick("cmbConductive", i => ((KeyValuePair<string, ProductConductives>)i).Value == ProductConductives.Copper);
+            Pick("cmbStream", i => (string)i == stream + " A");
+            Pick("cmbTypes", i => ((KeyValuePair<string, ProductTypes>)i).Value == type);
+            Pick("cmbProduct", i => ((SELNOZOListViewItem)i).Product.Rotation == rotation);
+        }
+
+        static string Insert(bool toEnd, params string[] answers)
+        {
+            SELNOZOPlugin.CatalogForm.InsertToEnd = toEnd;
+            CommandLine.In = new StringReader(string.Join("\n", answers) + "\n");
+            output.GetStringBuilder().Clear();
+            Control<Button>("btnOK").PerformClick();
+            // What the click sent to the command line runs once the command line is free, as in the host.
+            CommandLine.In = new StringReader("");
+            for (string line; (line = CommandLine.ReadLine()) != null;)
+                CommandLine.Execute(line);
+            return output.ToString();
+        }
+
+        // The drawn items, oldest first.
+        static List<ObjectId> Items() => SELNOZOPlugin.selnozoInstance.ArxManager.GetAllSELNOZOBlockRecords(true).Cast<ObjectId>().Reverse().ToList();
+
+        static BlockReference Block(ObjectId id)
+        {
+            using (var tr = id.Database.TransactionManager.StartTransaction())
+                return (BlockReference)tr.GetObject(id, OpenMode.ForRead);
+        }
+
+        static SELNOZOSinglePointAndBox FreeEnd(ObjectId id) => SELNOZOPlugin.selnozoInstance.ArxManager.GetPointAndBoxInfoFromEntity(id)[0];
+
+        static ObjectId StartLine(string lineName = "L1")
+        {
+            Choose(ProductTypes.FeedUnit);
+            Insert(false, "Point", "0,0,0", lineName);
+            return Items().Last();
+        }
+
+        // Answers the modal dialogs of a command from the UI thread while it runs.
+        static void Answer(Func<Form, bool> answer)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+                    if (form.Modal && answer(form))
+                        timer.Stop();
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void P1_LoadBuildsTheCatalogFromTheServedProducts()
+        {
+            Assert.True(Directory.Exists(SELNOZOSettings.GetFolderPath("data")));
+            Assert.NotEmpty(SELNOZOPlugin.selnozoInstance.Products);
+            Assert.NotNull(SELNOZOPlugin.CatalogForm);
+        }
+
+        [Fact]
+        public void P2_PaletteCascadesAndShowsTheSizesOfTheType()
+        {
+            Choose(ProductTypes.HorizontalOffset, ProductRotation.Left);
+
+            Assert.True(SELNOZOPlugin.appPaletteSet.Visible);
+            var item = SELNOZOPlugin.CatalogForm.SelectedItem;
+            Assert.Equal(ProductTypes.HorizontalOffset, item.Product.Type);
+            Assert.Equal(1000, item.Variation.Stream);
+            Assert.Equal(new[] { "OrderCode", "SizeA", "SizeB", "SizeC", "Angle" }, item.Values.Select(v => v.Key));
+            Assert.NotNull(Control<PictureBox>("picReal").Image);
+            Assert.True(File.Exists(Path.Combine(SELNOZOSettings.GetFolderPath("data/Images"), "t_" + item.Product.Id + ".jpg")));
+
+            Choose(ProductTypes.StandardLength);
+            Assert.Equal(new[] { "OrderCode", "SizeA" }, SELNOZOPlugin.CatalogForm.SelectedItem.Values.Select(v => v.Key));
+        }
+
+        [Fact]
+        public void P3_ItemsAreDrawnAtTheFreeConnectionPointOfTheLine()
+        {
+            Choose(ProductTypes.StandardLength);
+            Assert.Contains(new System.Resources.ResourceManager("LandaTo.Properties.Resources", typeof(SELNOZOPlugin).Assembly).GetString("pleaseBeforeAddStartupSELNOZOProduct").Trim(), Insert(false));
+            Assert.Empty(Items());
+
+            var feedUnit = StartLine();
+            Assert.Equal(Point3d.Origin, Block(feedUnit).Position);
+
+            Choose(ProductTypes.StandardLength);
+            Insert(true);
+            Choose(ProductTypes.HorizontalElbow, ProductRotation.Left);
+            Insert(true);
+
+            var items = Items();
+            Assert.Equal(3, items.Count);
+            Assert.All(items, id => Assert.Equal("L1", Block(id).Layer));
+            Assert.Equal(new[] { "1", "2", "3" }, items.Select(id => id.GetXRecord<SELNOZOItem>().LineOrder));
+            Assert.Equal(FreeEnd(items[0]).Point, Block(items[1]).Position);
+
+            Choose(ProductTypes.PluginTapOffBox);
+            Insert(false, items[1] + " 1");
+            Assert.Equal(ProductTypes.PluginTapOffBox, Items().Last().GetXRecord<SELNOZOItem>().Type);
+        }
+
+        [Fact]
+        public void P4_ReInsertDrawsTheSelectedProductAfterTheLastItem()
+        {
+            var feedUnit = StartLine();
+            Choose(ProductTypes.NonStandardLength);
+
+            Run("ReInsertSELNOZOItem");
+
+            var items = Items();
+            Assert.Equal(2, items.Count);
+            Assert.Equal(ProductTypes.NonStandardLength, items[1].GetXRecord<SELNOZOItem>().Type);
+            Assert.Equal(FreeEnd(feedUnit).Point, Block(items[1]).Position);
+        }
+
+        [Fact]
+        public void P5_DrawAllDrawsEveryVariationAndReportsTheOnesThatNeedAConnection()
+        {
+            var text = Run("SELNOZODrawAll", "GGD", "CU");
+
+            var products = SELNOZOPlugin.selnozoInstance.Products.Where(p => p.Serie == ProductSeries.GGD && p.Conductive == ProductConductives.Copper
+                && p.Type != ProductTypes.PluginTapOffBox && p.Type != ProductTypes.BoltOnTapOffBox).ToList();
+            // A reduction needs the item it is connected to; flexible bars and joint sets have no drawing.
+            var drawn = products.Where(p => p.Type != ProductTypes.Reduction && p.Type != ProductTypes.FlexibleBars && p.Type != ProductTypes.JointSet);
+            Assert.Equal(products.Single(p => p.Type == ProductTypes.Reduction).Variations.Count, text.Split('\n').Count(l => l.StartsWith("GGD-Copper-Reduction-")));
+            Assert.Equal(drawn.Sum(p => p.Variations.Count), Items().Count);
+        }
+
+        [Fact]
+        public void P6_DrawLineFollowsThePolylineWithStraightPiecesAndAnElbow()
+        {
+            var feedUnit = StartLine();
+            var end = FreeEnd(feedUnit);
+            var corner = end.Point.AddPointTo(end.Box.ZAxis.ToPoint3d(5000));
+            var last = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
+
+            Run("DrawSELNOZOLine", feedUnit.ToString(), $"{corner.X},{corner.Y},{corner.Z}", $"{last.X},{last.Y},{last.Z}", "");
+
+            var types = Items().Skip(1).Select(id => id.GetXRecord<SELNOZOItem>()).ToList();
+            Assert.Contains(types, i => i.Type == ProductTypes.HorizontalElbow || i.Type == ProductTypes.VerticalElbow);
+            Assert.Contains(types, i => i.Type == ProductTypes.StandardLength || i.Type == ProductTypes.NonStandardLength);
+            Assert.All(types, i => Assert.Equal("L1", i.LineName));
+            Assert.Contains("color 130", Run("LIST"));
+        }
+
+        [Fact]
+        public void P7_CopyDrawsThePickedItemsAgainInANewLine()
+        {
+            var feedUnit = StartLine();
+            Choose(ProductTypes.StandardLength);
+            Insert(true);
+            var items = Items();
+
+            Run("SELNOZOCopyItems", string.Join(" ", items), "Yes", "L2", "Point", "0,10000,0");
+
+            var copies = Items().Skip(2).ToList();
+            Assert.Equal(2, copies.Count);
+            Assert.All(copies, id => Assert.Equal("L2", Block(id).Layer));
+        }
+
+        [Fact]
+        public void P8_InspectorShowsTheStoredItem()
+        {
+            var feedUnit = StartLine();
+            string shown = null;
+            Answer(form =>
+            {
+                if (!(form is FormObjectInspector))
+                    return false;
+                shown = string.Join(" ", form.Controls.OfType<DataGridView>().SelectMany(g => g.Rows.Cast<DataGridViewRow>()).Select(r => r.Cells[1].Value));
+                form.Close();
+                return true;
+            });
+
+            Run("GetSELNOZOItem", feedUnit.ToString());
+
+            Assert.Contains(feedUnit.GetXRecord<SELNOZOItem>().OrderCode, shown);
+        }
+
+        [Fact]
+        public void P9_ExportOffersJointSetsAndSavesTheProject()
+        {
+            StartLine();
+            Choose(ProductTypes.StandardLength);
+            Insert(true);
+            bool offered = false;
+            Answer(form =>
+            {
+                if (form is FormAdditionalProducts)
+                {
+                    offered = true;
+                    form.DialogResult = DialogResult.OK;
+                }
+                else if (form is FrmProject)
+                {
+                    Assert.DoesNotContain(form.Controls.OfType<DataGridView>().SelectMany(g => g.Columns.Cast<DataGridViewColumn>()), c => c.Visible && c.Name == "colPrice");
+                    form.Controls.Find("btnSave", true).OfType<Button>().Single().PerformClick();
+                    return true;
+                }
+                return false;
+            });
+
+            Run("SELNOZOExportToProject");
+
+            Assert.True(offered);
+            var id = SELNOZOPlugin.selnozoInstance.ArxManager.GetNamedObjectValue("SELNOZOProjectId");
+            var project = new ProjectManager().Context.Single(p => p.Id == id);
+            Assert.Contains(project.Products, p => p.Type == ProductTypes.JointSet);
+            Assert.All(project.Products, p => Assert.True(p.OrderNo >= 1));
+            Assert.All(project.Products.Where(p => p.Type != ProductTypes.JointSet), p => Assert.True(p.Weight > 0));
+        }
+
+        [Fact]
+        public void P10_SettingsCommandStartsTheSettingsProgram()
+        {
+            Run("SELNOZOSettings");
+
+            var started = DateTime.Now;
+            string process = null;
+            while (process == null && DateTime.Now - started < TimeSpan.FromSeconds(20))
+                process = Directory.GetDirectories("/proc").FirstOrDefault(p =>
+                {
+                    try { return File.ReadAllText(Path.Combine(p, "cmdline")).Contains("SELNOZOSettings.exe\0settings"); }
+                    catch { return false; }
+                });
+            Assert.NotNull(process);
+            System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
+        }
+
+        [Fact]
+        public void P11_HelpHandsTheAddressOverWithoutFailing()
+        {
+            Assert.True(CommandLine.Execute("SELNOZOHelp"));
+        }
+
+        [Fact]
+        public void P12_MenuIsHandedToTheHost()
+        {
+            var menu = SELNOZOSettings.GetFolderPath(@"cui\selnozo.cuix");
+            Run("UnloadGBDCUI");
+            Assert.DoesNotContain(menu, CommandLine.LoadedMenus);
+            Assert.Contains("loaded successfully: " + menu, Run("LoadGBDCUI"));
+            Assert.Contains(menu, CommandLine.LoadedMenus);
+        }
+
+        [Fact]
+        public void P13_AnInvalidLicenceStopsTheCommands()
+        {
+            StartLine();
+            var settings = SELNOZOPlugin.settingsManager;
+            settings.SetCustomerLicence(new CustomerLicence { ResultType = CustomerLicenceResultTypes.Invalid, LicenceCode = "" });
+            SELNOZOPlugin.IsPluginRunnable = false;
+            try
+            {
+                Choose(ProductTypes.StandardLength);
+                foreach (var command in new[] { "ReInsertSELNOZOItem", "DrawSELNOZOLine", "SELNOZOCopyItems", "GetSELNOZOItem", "SELNOZOExportToProject" })
+                    Assert.Contains("not registred", Run(command));
+                Assert.Single(Items());
+                Assert.Equal(CustomerLicenceResultTypes.Invalid, settings.GetCustomerLicence().ResultType);
+            }
+            finally
+            {
+                settings.Context.RemoveAll(s => s.Key.StartsWith("Licence."));
+                settings.SaveChanges();
+            }
+        }
+    }
+}
