@@ -177,6 +177,31 @@ namespace LandaTo.Tests
         }
 
         [Fact]
+        public void P3_WithMoreFreePointsTheUserChoosesWhereTheNextItemGoes()
+        {
+            StartLine();
+            Choose(ProductTypes.HorizontalT);
+            Insert(true);
+            var t = Items().Last();
+            var points = SELNOZOPlugin.selnozoInstance.ArxManager.GetPointAndBoxInfoFromEntity(t);
+            Answer(form =>
+            {
+                var grid = form.Controls.OfType<DataGridView>().SingleOrDefault();
+                if (!(form is FrmSelectConnectionPoint) || grid == null)
+                    return false;
+                grid.CurrentCell = grid.Rows[1].Cells[0];
+                form.AcceptButton.PerformClick();
+                return true;
+            });
+
+            Choose(ProductTypes.StandardLength);
+            Insert(true);
+
+            Assert.True(points.Count > 2);
+            Assert.Equal(points[1].Point, Block(Items().Last()).Position);
+        }
+
+        [Fact]
         public void P4_ReInsertDrawsTheSelectedProductAfterTheLastItem()
         {
             var feedUnit = StartLine();
