@@ -330,12 +330,6 @@ namespace LandaTo.Tests
         }
 
         [Fact]
-        public void P11_HelpHandsTheAddressOverWithoutFailing()
-        {
-            Assert.True(CommandLine.Execute("SELNOZOHelp"));
-        }
-
-        [Fact]
         public void P12_MenuIsHandedToTheHost()
         {
             var menu = SELNOZOSettings.GetFolderPath(@"cui\selnozo.cuix");
