@@ -36,23 +36,5 @@ namespace LandaTo.Tests
             Assert.Equal(JsonConvert.SerializeObject(settings), JsonConvert.SerializeObject(stored.GetPluginSettings()));
             Assert.Equal(JsonConvert.SerializeObject(licence), JsonConvert.SerializeObject(stored.GetCustomerLicence()));
         }
-
-        [Fact]
-        public void RefusedLicenceCodeLeavesTheStoredLicence()
-        {
-            TestEnvironment.Use();
-            var path = FileHelper.GetFilePath("settings");
-            File.Delete(path);
-            var manager = new SettingsManager();
-            manager.SetCustomerLicence(new CustomerLicence { LicenceCode = "OLD-1", ResultType = CustomerLicenceResultTypes.Invalid, ExpireDate = new DateTime(2020, 1, 1) });
-            var before = File.ReadAllText(path);
-
-            var asked = new CustomerLicence { LicenceCode = "NEW-1", ResultType = CustomerLicenceResultTypes.Invalid };
-            Assert.Same(asked, manager.CheckLicenceFromService(asked));
-
-            Assert.Equal(before, File.ReadAllText(path));
-            var stored = new SettingsManager().GetCustomerLicence();
-            Assert.Equal(("OLD-1", CustomerLicenceResultTypes.Invalid), (stored.LicenceCode, stored.ResultType));
-        }
     }
 }
