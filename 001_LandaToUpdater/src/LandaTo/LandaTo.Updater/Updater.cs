@@ -43,7 +43,7 @@ namespace LandaTo.Updater
                 if (Settings.Default.CurrentVersion >= config.MinSupportedVersion)
                 {
                     string exeLocation = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-                    string packagePath = Path.Combine(exeLocation, config.FileName);
+                    string packagePath = Path.Combine(exeLocation, Path.GetFileName(config.FileName));
                     try
                     {
                         using (var webClient = new WebClient())
@@ -53,7 +53,11 @@ namespace LandaTo.Updater
                             {
                                 foreach (var entry in archive.Entries)
                                 {
-                                    var destinationPath = Path.Combine(exeLocation, entry.FullName);
+                                    var destinationPath = Path.GetFullPath(Path.Combine(exeLocation, entry.FullName));
+                                    if (!destinationPath.StartsWith(Path.GetFullPath(exeLocation) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                                    {
+                                        continue;
+                                    }
                                     if (String.IsNullOrEmpty(entry.Name))
                                     {
                                         if (!Directory.Exists(destinationPath))
