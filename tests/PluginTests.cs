@@ -18,7 +18,7 @@ using Xunit;
 namespace LandaTo.Tests
 {
     /// <summary>The plug-in's jobs, run through SELNOZOPlugin as the AutoCAD host joins it.</summary>
-    public class PluginTests : IDisposable
+    public partial class PluginTests : IDisposable
     {
         static readonly StringWriter output = new StringWriter();
         static readonly TextWriter console = Console.Out;
@@ -62,11 +62,11 @@ namespace LandaTo.Tests
             return output.ToString();
         }
 
-        static T Control<T>(string name) where T : Control => (T)SELNOZOPlugin.CatalogForm.Controls.Find(name, true)[0];
+        static T Control<T>(string name, FrmCatalog catalog = null) where T : Control => (T)(catalog ?? SELNOZOPlugin.CatalogForm).Controls.Find(name, true)[0];
 
-        static void Pick(string combo, Func<object, bool> match)
+        static void Pick(string combo, Func<object, bool> match, FrmCatalog catalog = null)
         {
-            var box = Control<ComboBox>(combo);
+            var box = Control<ComboBox>(combo, catalog);
             box.SelectedIndex = box.Items.Cast<object>().ToList().FindIndex(i => match(i));
         }
 
@@ -148,6 +148,30 @@ namespace LandaTo.Tests
 
             Choose(ProductTypes.StandardLength);
             Assert.Equal(new[] { "OrderCode", "SizeA" }, SELNOZOPlugin.CatalogForm.SelectedItem.Values.Select(v => v.Key));
+
+            // With the picture server down the sizes of the type still show.
+            using (TestEnvironment.ServiceDown())
+            {
+                foreach (var image in Directory.GetFiles(SELNOZOSettings.GetFolderPath("data/Images")))
+                    File.Delete(image);
+                Choose(ProductTypes.VerticalT);
+            }
+            Assert.Equal(new[] { "OrderCode", "SizeA", "SizeB" }, SELNOZOPlugin.CatalogForm.SelectedItem.Values.Select(v => v.Key));
+
+            // A stream that no product of the type comes in offers no product.
+            var products = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Product>>(Newtonsoft.Json.JsonConvert.SerializeObject(SELNOZOPlugin.selnozoInstance.Products));
+            products.Where(p => p.Type == ProductTypes.VerticalT).ToList().ForEach(p => p.Variations.RemoveAll(v => v.Stream == 1000));
+            using (var form = new Form())
+            {
+                var catalog = new FrmCatalog(products);
+                form.Controls.Add(catalog);
+                form.Show();
+                Pick("cmbSerie", i => (ProductSeries)i == ProductSeries.GS, catalog);
+                Pick("cmbConductive", i => ((KeyValuePair<string, ProductConductives>)i).Value == ProductConductives.Copper, catalog);
+                Pick("cmbStream", i => (string)i == "1000 A", catalog);
+                Pick("cmbTypes", i => ((KeyValuePair<string, ProductTypes>)i).Value == ProductTypes.VerticalT, catalog);
+                Assert.Null(catalog.SelectedItem);
+            }
         }
 
         [Fact]
@@ -184,11 +208,15 @@ namespace LandaTo.Tests
             Insert(true);
             var t = Items().Last();
             var points = SELNOZOPlugin.selnozoInstance.ArxManager.GetPointAndBoxInfoFromEntity(t);
+            string chosen = null;
             Answer(form =>
             {
                 var grid = form.Controls.OfType<DataGridView>().SingleOrDefault();
                 if (!(form is FrmSelectConnectionPoint) || grid == null)
                     return false;
+                // the user sorts the points by a column header before choosing
+                grid.Sort(grid.Columns[2], System.ComponentModel.ListSortDirection.Descending);
+                chosen = string.Join(",", grid.Rows[1].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
                 grid.CurrentCell = grid.Rows[1].Cells[0];
                 form.AcceptButton.PerformClick();
                 return true;
@@ -198,7 +226,9 @@ namespace LandaTo.Tests
             Insert(true);
 
             Assert.True(points.Count > 2);
-            Assert.Equal(points[1].Point, Block(Items().Last()).Position);
+            var position = Block(Items().Last()).Position;
+            Assert.Contains(points, p => p.Point == position);
+            Assert.Equal(chosen, $"{position.X:0.##},{position.Y:0.##},{position.Z:0.##}");
         }
 
         [Fact]
@@ -231,18 +261,35 @@ namespace LandaTo.Tests
         [Fact]
         public void P6_DrawLineFollowsThePolylineWithStraightPiecesAndAnElbow()
         {
-            var feedUnit = StartLine();
+            Choose(ProductTypes.FeedUnit);
+            Insert(false, "Point", "0.5,0,0", "L1");
+            var feedUnit = Items().Last();
             var end = FreeEnd(feedUnit);
             var corner = end.Point.AddPointTo(end.Box.ZAxis.ToPoint3d(5000));
-            var last = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
+            var bend = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
+            // a second turn of 135 degrees that needs the same elbow as the first
+            var last = bend.AddPointTo(end.Box.XAxis.ToPoint3d(3000)).AddPointTo(end.Box.ZAxis.ToPoint3d(-3000));
+            var answers = new[] { corner, bend, last }.Select(p => FormattableString.Invariant($"{p.X},{p.Y},{p.Z}")).ToArray();
 
-            Run("DrawSELNOZOLine", feedUnit.ToString(), $"{corner.X},{corner.Y},{corner.Z}", $"{last.X},{last.Y},{last.Z}", "");
+            // a user whose decimal separator is a comma
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Run("DrawSELNOZOLine", new[] { feedUnit.ToString() }.Concat(answers).Concat(new[] { "" }).ToArray());
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             var types = Items().Skip(1).Select(id => id.GetXRecord<SELNOZOItem>()).ToList();
-            Assert.Contains(types, i => i.Type == ProductTypes.HorizontalElbow || i.Type == ProductTypes.VerticalElbow);
+            Assert.Equal(new[] { 90.0, 135.0 }, types.Where(i => i.Type == ProductTypes.HorizontalElbow || i.Type == ProductTypes.VerticalElbow).Select(i => i.Angle));
             Assert.Contains(types, i => i.Type == ProductTypes.StandardLength || i.Type == ProductTypes.NonStandardLength);
             Assert.All(types, i => Assert.Equal("L1", i.LineName));
-            Assert.Contains("color 130", Run("LIST"));
+            var list = Run("LIST");
+            Assert.Contains("color 130", list);
+            Assert.Contains("points (0.5,0,1000) (0.5,0,6000)", list);
         }
 
         [Fact]
@@ -253,11 +300,14 @@ namespace LandaTo.Tests
             Insert(true);
             var items = Items();
 
+            // the point is picked in a user coordinate system raised by 500
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.CurrentUserCoordinateSystem = Matrix3d.Displacement(new Vector3d(0, 0, 500));
             Run("SELNOZOCopyItems", string.Join(" ", items), "Yes", "L2", "Point", "0,10000,0");
 
             var copies = Items().Skip(2).ToList();
             Assert.Equal(2, copies.Count);
             Assert.All(copies, id => Assert.Equal("L2", Block(id).Layer));
+            Assert.Equal(new Point3d(0, 10000, 500), Block(copies[0]).Position);
         }
 
         [Fact]

@@ -247,6 +247,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
         public Point3d DimLinePoint { get; set; }
+        public string DimensionText { get; set; }
 
         internal override string DxfName => "DIMENSION";
         internal override IEnumerable<Point3d> Points => new[] { XLine1Point, XLine2Point, DimLinePoint };
@@ -264,10 +265,25 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ContentType ContentType { get; set; }
         public MText MText { get; set; }
         public LeaderType LeaderLineType { get; set; }
+        private List<Point3d> leaderPoints = new List<Point3d>();
+
+        // A leader line from the point to the text; returns its index.
+        public int AddLeaderLine(Point3d point)
+        {
+            leaderPoints.Add(point);
+            return leaderPoints.Count - 1;
+        }
 
         internal override string DxfName => "MULTILEADER";
+        internal override IEnumerable<Point3d> Points => leaderPoints;
 
-        internal override void Apply(Matrix3d m) => MText?.TransformBy(m);
+        internal override void Apply(Matrix3d m)
+        {
+            MText?.TransformBy(m);
+            leaderPoints = leaderPoints.Select(p => p.TransformBy(m)).ToList();
+        }
+
+        internal override void CopyDeep() => leaderPoints = new List<Point3d>(leaderPoints);
     }
 
     public abstract class DBText : Entity

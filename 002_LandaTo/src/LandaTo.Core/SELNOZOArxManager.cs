@@ -269,6 +269,7 @@ namespace LandaTo.Core
             p2 = p2.TransformBy(Matrix3d.WorldToPlane(plane));
             dimension.XLine1Point = p1;
             dimension.XLine2Point = p2;
+            dimension.DimensionText = text;
 
             using (Line line = new Line(p1, p2))
             {
@@ -286,7 +287,10 @@ namespace LandaTo.Core
             var endPoint = startPt.AddPointTo(new Point3d(150, 0, 150));
             MText m1 = new MText();
             m1.Contents = text;
-            return new MLeader() { ContentType = ContentType.MTextContent, MText = m1, LeaderLineType = LeaderType.SplineLeader };
+            m1.Location = endPoint;
+            var leader = new MLeader() { ContentType = ContentType.MTextContent, MText = m1, LeaderLineType = LeaderType.SplineLeader };
+            leader.AddLeaderLine(startPt);
+            return leader;
         }
 
         public Face DrawOutboxFace(Point3d currPos, double width = 100, double height = 60, double faceDirection = 1d, double offset = 30)
@@ -894,7 +898,7 @@ namespace LandaTo.Core
             var xpt = box.XAxis.ToPoint3d(1).AddPointTo(point);
             var ypt = box.YAxis.ToPoint3d(1).AddPointTo(point);
             var zpt = box.ZAxis.ToPoint3d(1).AddPointTo(point);
-            return new Matrix3d(new double[16] { point.X, point.Y, point.Z, 0f, xpt.X, xpt.Y, xpt.Z, 0f, ypt.X, ypt.Y, ypt.Z, 0f, zpt.X, zpt.Y, zpt.Z, 0f});
+            return Matrix3d.AlignCoordinateSystem(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis, point, point.GetVectorTo(xpt), point.GetVectorTo(ypt), point.GetVectorTo(zpt));
         }
         public Point3d CalculatePointAt(Point3d point, SELNOZOBox box, double offset, string axis = "Z")
         {

@@ -394,7 +394,7 @@ namespace LandaTo.Core
                             tempItem = currentId.GetXRecord<SELNOZOItem>();
                         }
                         previousYValue = geometryValues.Item2;
-                        prevItem = currentItem;
+                        prevItem = JsonConvert.DeserializeObject<SELNOZOItem>(JsonConvert.SerializeObject(currentItem));
 
                         foreach (double item in geometryValues.Item3)
                         {

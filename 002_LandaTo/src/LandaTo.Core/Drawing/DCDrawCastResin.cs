@@ -131,6 +131,7 @@ namespace LandaTo.Core.Drawing
             }
             catch
             {
+                throw;
             }
 
             return id;

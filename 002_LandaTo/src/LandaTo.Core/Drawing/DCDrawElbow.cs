@@ -84,7 +84,7 @@ namespace LandaTo.Core.Drawing
             }
             catch(Exception ex)
             {
-
+                throw;
             }
 
             return rId;

@@ -88,7 +88,7 @@ namespace LandaTo.Core.Drawing
             }
             catch(Exception ex)
             {
-
+                throw;
             }
 
             return rId;

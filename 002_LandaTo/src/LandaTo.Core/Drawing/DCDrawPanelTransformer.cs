@@ -118,7 +118,7 @@ namespace LandaTo.Core.Drawing
             }
             catch(Exception ex)
             {
-
+                throw;
             }
 
             return rId;

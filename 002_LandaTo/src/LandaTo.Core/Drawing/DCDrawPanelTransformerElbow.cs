@@ -127,7 +127,7 @@ namespace LandaTo.Core.Drawing
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return rId;

@@ -106,7 +106,7 @@ namespace LandaTo.Core.Drawing
             }
             catch(Exception ex)
             {
-
+                throw;
             }
 
             return rId;

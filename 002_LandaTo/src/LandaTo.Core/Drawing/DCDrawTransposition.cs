@@ -95,6 +95,7 @@ namespace LandaTo.Core.Drawing
             }
             catch
             {
+                throw;
             }
 
             return id;

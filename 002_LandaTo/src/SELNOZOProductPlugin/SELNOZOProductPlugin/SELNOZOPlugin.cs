@@ -634,7 +634,7 @@ namespace LandaTo
                     selnozoInstance.Manager.AutoDrawingCommandStarted = true;
                     doc.CommandEnded += selnozoInstance.Manager.PLineCommandEnded;
                     doc.SendStringToExecute("_3DPOLY ", false, false, false);
-                    doc.SendStringToExecute($"{pointAndBox.Point.X},{pointAndBox.Point.Y},{pointAndBox.Point.Z} ", false, false, false);
+                    doc.SendStringToExecute(FormattableString.Invariant($"{pointAndBox.Point.X},{pointAndBox.Point.Y},{pointAndBox.Point.Z} "), false, false, false);
                 }
             }
 
@@ -996,7 +996,7 @@ namespace LandaTo
                 var pointResult = ed.GetPoint(rm.GetString("selectPoint"));
 
                 if (pointResult.Status == PromptStatus.OK)
-                    startPoint = pointResult.Value;
+                    startPoint = selnozoInstance.ArxManager.UcsToWcs(pointResult.Value);
                 else
                     return;
             }

@@ -121,7 +121,10 @@ namespace LandaTo.Forms
 
             cmbProduct.DataSource = productList;
             cmbProduct.DisplayMember = "Name";
-            cmbProduct.SelectedIndex = 0;
+            if (productList.Count > 0)
+                cmbProduct.SelectedIndex = 0;
+            else
+                cmbProduct_SelectedIndexChanged(cmbProduct, e);
         }
 
         public event ButtonClickedEventHandler OnUserControlButtonClicked;
@@ -224,6 +227,11 @@ namespace LandaTo.Forms
         private void cmbProduct_SelectedIndexChanged(object sender, EventArgs e)
         {
             _selectedItem = (SELNOZOListViewItem)cmbProduct.SelectedItem;
+            if (_selectedItem == null)
+            {
+                pnlProperties.Controls.Clear();
+                return;
+            }
             var product = _selectedItem.Product;
             var productVariation = _selectedItem.Variation;
 
@@ -246,7 +254,13 @@ namespace LandaTo.Forms
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "RealImage", _selectedItem.Product.Id)), fullImagePath);
+                    try
+                    {
+                        webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "RealImage", _selectedItem.Product.Id)), fullImagePath);
+                    }
+                    catch (WebException)
+                    {
+                    }
                 }
             }
 
@@ -254,12 +268,18 @@ namespace LandaTo.Forms
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "TechnicalImage", _selectedItem.Product.Id)), techImagePath);
+                    try
+                    {
+                        webClient.DownloadFile(new Uri(String.Format("{0}/{1}/{2}", System.Configuration.ConfigurationManager.AppSettings["ImageUrl"] ?? "http://catalog.example/Image", "TechnicalImage", _selectedItem.Product.Id)), techImagePath);
+                    }
+                    catch (WebException)
+                    {
+                    }
                 }
             }
 
-            picReal.ImageLocation = fullImagePath;
-            picTechnical.ImageLocation = techImagePath;
+            picReal.ImageLocation = File.Exists(fullImagePath) ? fullImagePath : null;
+            picTechnical.ImageLocation = File.Exists(techImagePath) ? techImagePath : null;
 
             var sizeA = new SELNOZOPropertyItem
             {

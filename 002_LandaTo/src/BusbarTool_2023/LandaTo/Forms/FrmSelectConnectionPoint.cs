@@ -24,7 +24,7 @@ namespace LandaTo.Forms
 
             foreach (var item in this.points)
             {
-                dgvPoints.Rows.Add(item.Point.X.ToString("0.##"), item.Point.Y.ToString("0.##"), item.Point.Z.ToString("0.##"));
+                dgvPoints.Rows[dgvPoints.Rows.Add(item.Point.X.ToString("0.##"), item.Point.Y.ToString("0.##"), item.Point.Z.ToString("0.##"))].Tag = item;
             }
         }
 
@@ -49,7 +49,7 @@ namespace LandaTo.Forms
             if (dgvPoints.CurrentRow == null || dgvPoints.CurrentRow.Index >= points.Count)
                 return;
 
-            SelectedItem = points[dgvPoints.CurrentRow.Index];
+            SelectedItem = (SELNOZOSinglePointAndBox)dgvPoints.CurrentRow.Tag;
             DialogResult = DialogResult.OK;
             Close();
         }

@@ -11,7 +11,7 @@ namespace LandaTo.Core.Extensions
             try
             {
                 var f = list.FirstOrDefault(c => c.Key.ToLower() == key.ToLower());
-                return Convert.ToInt32(f.Value);
+                return f.Key == null ? defaultValue : Convert.ToInt32(f.Value);
             }
             catch
             {
@@ -25,7 +25,7 @@ namespace LandaTo.Core.Extensions
             try
             {
                 var f = list.FirstOrDefault(c => c.Key.ToLower() == key.ToLower());
-                return Convert.ToDouble(f.Value);
+                return f.Key == null ? defaultValue : Convert.ToDouble(f.Value);
             }
             catch
             {
@@ -53,7 +53,7 @@ namespace LandaTo.Core.Extensions
             try
             {
                 var f = list.FirstOrDefault(c => c.Key.ToLower() == key.ToLower());
-                return f.Value;
+                return f.Key == null ? defaultValue : f.Value;
             }
             catch
             {

@@ -223,7 +223,7 @@ namespace LandaTo.Core.Extensions
             var row3 = new double[] { m[8], m[9], m[10], m[11] };
             var row4 = new double[] { m[12], m[13], m[14], m[15] };
 
-            return Math.Atan(row2[0] / row1[0]);
+            return Math.Atan2(row2[0], row1[0]);
         }
 
         public static double[] ScaleXYZ(this Matrix3d matrix)
@@ -235,7 +235,7 @@ namespace LandaTo.Core.Extensions
             var row3 = new double[] { m[8], m[9], m[10], m[11] };
             var row4 = new double[] { m[12], m[13], m[14], m[15] };
 
-            var radians = Math.Atan(row2[0] / row1[0]);
+            var radians = Math.Atan2(row2[0], row1[0]);
 
             var scaleX = row1[0] / Math.Cos(radians);
             var scaleY = row2[1] / Math.Cos(radians);
@@ -248,14 +248,14 @@ namespace LandaTo.Core.Extensions
             var l = new List<Vector3d>();
             for (int i = 0; i < 3; i++)
             {
-                var v = new Vector3d(matrix[i, 0], matrix[i, 1], matrix[i, 2]);
+                var v = new Vector3d(matrix[0, i], matrix[1, i], matrix[2, i]);
                 v = v.GetNormal();
                 l.Add(v);
             }
 
-            var newMatrix = new Matrix3d(new double[] { l[0].X, l[0].Y, l[0].Z, matrix[0, 3],
-                                                        l[1].X, l[1].Y, l[1].Z, matrix[1, 3],
-                                                        l[2].X, l[2].Y, l[2].Z, matrix[2, 3],
+            var newMatrix = new Matrix3d(new double[] { l[0].X, l[1].X, l[2].X, matrix[0, 3],
+                                                        l[0].Y, l[1].Y, l[2].Y, matrix[1, 3],
+                                                        l[0].Z, l[1].Z, l[2].Z, matrix[2, 3],
                                                         matrix[3, 0], matrix[3, 1], matrix[3, 2], matrix[3, 3]});
             return newMatrix;
         }
@@ -265,14 +265,14 @@ namespace LandaTo.Core.Extensions
             var m = matrix.ToArray();
             var l = new List<Vector3d>()
             {
-                new Vector3d(m[0], m[1], m[2]).GetNormal(),
-                new Vector3d(m[4], m[5], m[6]).GetNormal(),
-                new Vector3d(m[8], m[9], m[10]).GetNormal(),
+                new Vector3d(m[0], m[4], m[8]).GetNormal(),
+                new Vector3d(m[1], m[5], m[9]).GetNormal(),
+                new Vector3d(m[2], m[6], m[10]).GetNormal(),
             };
 
-            var newMatrix = new Matrix3d(new double[] { l[0].X, l[0].Y, l[0].Z, m[3],
-                                                        l[1].X, l[1].Y, l[1].Z, m[7],
-                                                        l[2].X, l[2].Y, l[2].Z, m[11],
+            var newMatrix = new Matrix3d(new double[] { l[0].X, l[1].X, l[2].X, m[3],
+                                                        l[0].Y, l[1].Y, l[2].Y, m[7],
+                                                        l[0].Z, l[1].Z, l[2].Z, m[11],
                                                         m[12], m[13], m[14], m[15]});
             return newMatrix;
         }

@@ -132,7 +132,7 @@ namespace LandaTo.Core.Settings
         public static string GetAppPath(string subFolderName = "\\")
         {
             UriBuilder uri = new UriBuilder(Assembly.GetExecutingAssembly().CodeBase);
-            return Path.Combine(Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path)), subFolderName);
+            return Path.Combine(Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path)), subFolderName.TrimStart('\\'));
         }
 
         public static ProductProfileSize GetProfileSize(ProductSeries serie, ProductConductives conductive, int stream)

@@ -134,7 +134,7 @@ namespace LandaTo.Core.Drawing
                     this.arxManager.Move(transformedId, Point3d.Origin, this.Point);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { throw; }
 
             return transformedId;
         }

@@ -213,7 +213,7 @@ namespace LandaTo.Core.Drawing
 
                 #endregion [Move To Point Index On Specified Box]
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { throw; }
 
             return transformedId;
         }

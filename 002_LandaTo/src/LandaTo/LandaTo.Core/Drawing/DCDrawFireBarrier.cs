@@ -97,7 +97,7 @@ namespace LandaTo.Core.Drawing
                 var matrix2 = Box.ToMatrix3d().Inverse();
                 if (IsLast)
                 {
-                    arxManager.TransformEntity(blockId, Matrix3d.AlignCoordinateSystem(Point, matrix1.CoordinateSystem3d.Xaxis, matrix1.CoordinateSystem3d.Yaxis, matrix1.CoordinateSystem3d.Zaxis, Point, matrix2.CoordinateSystem3d.Xaxis, matrix2.CoordinateSystem3d.Yaxis, matrix2.CoordinateSystem3d.Zaxis.Negate()));
+                    arxManager.TransformEntity(blockId, Matrix3d.AlignCoordinateSystem(Point3d.Origin, matrix1.CoordinateSystem3d.Xaxis, matrix1.CoordinateSystem3d.Yaxis, matrix1.CoordinateSystem3d.Zaxis, Point, matrix2.CoordinateSystem3d.Xaxis, matrix2.CoordinateSystem3d.Yaxis, matrix2.CoordinateSystem3d.Zaxis.Negate()));
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace LandaTo.Core.Drawing
             }
             catch
             {
-
+                throw;
             }
 
             return blockId;

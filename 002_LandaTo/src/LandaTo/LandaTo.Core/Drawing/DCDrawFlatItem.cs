@@ -127,6 +127,7 @@ namespace LandaTo.Core.Drawing
             }
             catch
             {
+                throw;
             }
             return results;
         }

@@ -226,7 +226,7 @@ namespace LandaTo.Core.Drawing
             }
             catch
             {
-
+                throw;
             }
 
             return blockId;

@@ -183,7 +183,7 @@ namespace LandaTo.Core.Drawing
                     {
                         returnBlockId = this.arxManager.CreateBlock(Item, collection, "SELNOZOBlockEx_TapOfBox");
                     }
-                    catch (Exception ex) { }
+                    catch (Exception ex) { throw; }
 
                     #endregion [Model Creation]
 
