@@ -18,7 +18,7 @@ using Xunit;
 namespace LandaTo.Tests
 {
     /// <summary>The plug-in's jobs, run through SELNOZOPlugin as the AutoCAD host joins it.</summary>
-    public partial class PluginTests : IDisposable
+    public class PluginTests : IDisposable
     {
         static readonly StringWriter output = new StringWriter();
         static readonly TextWriter console = Console.Out;
@@ -105,10 +105,10 @@ namespace LandaTo.Tests
 
         static SELNOZOSinglePointAndBox FreeEnd(ObjectId id) => SELNOZOPlugin.selnozoInstance.ArxManager.GetPointAndBoxInfoFromEntity(id)[0];
 
-        static ObjectId StartLine(string lineName = "L1")
+        static ObjectId StartLine(string lineName = "L1", string point = "0,0,0")
         {
             Choose(ProductTypes.FeedUnit);
-            Insert(false, "Point", "0,0,0", lineName);
+            Insert(false, "Point", point, lineName);
             return Items().Last();
         }
 
@@ -261,9 +261,7 @@ namespace LandaTo.Tests
         [Fact]
         public void P6_DrawLineFollowsThePolylineWithStraightPiecesAndAnElbow()
         {
-            Choose(ProductTypes.FeedUnit);
-            Insert(false, "Point", "0.5,0,0", "L1");
-            var feedUnit = Items().Last();
+            var feedUnit = StartLine(point: "0.5,0,0");
             var end = FreeEnd(feedUnit);
             var corner = end.Point.AddPointTo(end.Box.ZAxis.ToPoint3d(5000));
             var bend = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
