@@ -15,13 +15,12 @@ namespace LandaTo.Updater
 
         public OperationResult Check()
         {
-            UpdaterConfig configFile = new UpdaterConfig();
             try
             {
                 using (var webClient = new WebClient())
                 {
                     
-                    configFile = JsonConvert.DeserializeObject<UpdaterConfig>(webClient.DownloadString(UPDATE_CHECK_URL));
+                    var configFile = JsonConvert.DeserializeObject<UpdaterConfig>(webClient.DownloadString(UPDATE_CHECK_URL));
                     
                     return OperationResult.Success(configFile);
                 }
