@@ -9,19 +9,19 @@ namespace LandaTo.Core
     [DataContract]
     public class OperationResult
     {
-        [DataMember(Name = ("result"))]
+        [DataMember(Name = "result")]
         public OperationResultTypes ResultType { get; set; }
 
-        [DataMember(Name = ("exception"))]
+        [DataMember(Name = "exception")]
         public Exception Exception { get; set; }
 
-        [DataMember(Name = ("errormessage"))]
+        [DataMember(Name = "errormessage")]
         public string ErrorMessage { get; set; }
 
-        [DataMember(Name = ("errorcode"))]
+        [DataMember(Name = "errorcode")]
         public int ErrorCode { get; set; }
 
-        [DataMember(Name = ("resultobject"))]
+        [DataMember(Name = "resultobject")]
         public object ReturnObject { get; set; }
 
         public List<String> Log = new List<String>();
