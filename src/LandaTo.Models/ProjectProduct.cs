@@ -47,10 +47,8 @@ namespace LandaTo.Models
 
         public override bool Equals(object obj)
         {
-            if (obj is ProjectProduct)
+            if (obj is ProjectProduct other)
             {
-                ProjectProduct other = (ProjectProduct)obj;
-
                 if (other.Serie != this.Serie) return false;
                 if (other.Conductive != this.Conductive) return false;
                 if (other.Stream != this.Stream) return false;
@@ -85,11 +83,11 @@ namespace LandaTo.Models
             {
                 if (this.Type == ProductTypes.StandardLength || this.Type == ProductTypes.StandardLengthBoltOn)
                 {
-                    return Convert.ToDecimal((this.Size[0] / 1000.0)) * this.Quantity;
+                    return Convert.ToDecimal(this.Size[0] / 1000.0) * this.Quantity;
                 }
                 else if (this.Unit == "MT")
                 {
-                    return Convert.ToDecimal(((this.Size[0] + this.Size[1] + this.Size[2]) / 1000.0)) * this.Quantity;
+                    return Convert.ToDecimal((this.Size[0] + this.Size[1] + this.Size[2]) / 1000.0) * this.Quantity;
                 }
                 else
                 {

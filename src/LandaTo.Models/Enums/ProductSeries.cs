@@ -1,4 +1,3 @@
-using LandaTo.Models;
 using LandaTo.Models.Properties;
 
 namespace LandaTo.Models.Enums
