@@ -25,16 +25,14 @@ namespace LandaTo.BLL
         {
             try
             {
-                OperationResult result = new OperationResult();
-                result = new ServiceHelper().PostToService("product/allproducts");
+                var result = new ServiceHelper().PostToService("product/allproducts");
 
                 if (!result.IsSuccess)
                 {
                     return result;
                 }
 
-                var data = JsonConvert.DeserializeObject<List<Product>>(result.ReturnObject.ToString());
-                Context = data;
+                Context = JsonConvert.DeserializeObject<List<Product>>(result.ReturnObject.ToString());
                 this.SaveChanges();
             }
             catch (Exception ex)

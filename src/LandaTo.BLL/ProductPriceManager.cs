@@ -35,8 +35,7 @@ namespace LandaTo.BLL
                 OperationResult result = new ServiceHelper().PostToService("product/priceList", new { LicenceCode });
                 if (result.IsSuccess)
                 {
-                    var data = JsonConvert.DeserializeObject<List<ProductPrice>>(result.ReturnObject.ToString());
-                    Context = data;
+                    Context = JsonConvert.DeserializeObject<List<ProductPrice>>(result.ReturnObject.ToString());
                     this.SaveChanges();
                 }
             }
