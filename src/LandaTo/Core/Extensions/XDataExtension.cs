@@ -38,7 +38,7 @@ namespace LandaTo.Core.Extensions
                 {
                     var currentItem = bufferValues.Current;
 
-                    if (currentItem.TypeCode == 1000)
+                    if (currentItem.TypeCode == (int)DxfCode.ExtendedDataAsciiString)
                     {
                         item = JsonConvert.DeserializeObject<SELNOZOItem>(currentItem.Value.ToString());
                     }
@@ -79,7 +79,7 @@ namespace LandaTo.Core.Extensions
                 {
                     var currentItem = bufferValues.Current;
 
-                    if (currentItem.TypeCode == 1000)
+                    if (currentItem.TypeCode == (int)DxfCode.ExtendedDataAsciiString)
                     {
                         item = currentItem.Value.ToString();
                     }
