@@ -60,25 +60,25 @@ namespace LandaTo.Core.Drawing
 
             #endregion [Begining Constants & Create Region by Importing From Dxf File]
 
-            #region [RE-TYPE-D]
+            #region [Mechanical Expansion]
 
-            Solid3d reTypeD = null;
+            Solid3d mechanicalExpansion = null;
             if (this.Item.Type == ProductTypes.MechanicalExpansion)
             {
-                string reTypePath = string.Format("Data\\Regions\\{0}\\D{1}.dxf", this.Item.Serie.ToString().ToLower(), fixedVariableSize.Height);
-                if (SELNOZOSettings.CheckFileExist(reTypePath))
+                string mechanicalExpansionPath = string.Format("Data\\Regions\\{0}\\D{1}.dxf", this.Item.Serie.ToString().ToLower(), fixedVariableSize.Height);
+                if (SELNOZOSettings.CheckFileExist(mechanicalExpansionPath))
                 {
-                    reTypeD = this.arxManager.ImportAs<Solid3d>(reTypePath);
+                    mechanicalExpansion = this.arxManager.ImportAs<Solid3d>(mechanicalExpansionPath);
                 }
                 else
                 {
-                    reTypeD = new Solid3d();
-                    reTypeD.CreateBox(fixedVariableSize.Width + 50, fixedVariableSize.Height + 50, 730);
-                    reTypeD.TransformBy(Matrix3d.Displacement(Point3d.Origin.GetVectorTo(new Point3d(0, 0, 385))));
+                    mechanicalExpansion = new Solid3d();
+                    mechanicalExpansion.CreateBox(fixedVariableSize.Width + 50, fixedVariableSize.Height + 50, 730);
+                    mechanicalExpansion.TransformBy(Matrix3d.Displacement(Point3d.Origin.GetVectorTo(new Point3d(0, 0, 385))));
                 }
             }
 
-            #endregion [RE-TYPE-D]
+            #endregion [Mechanical Expansion]
 
             Point3dCollection connectionCollection = new Point3dCollection(new Point3d[] {
                 new Point3d(0, 0, 0),
@@ -110,7 +110,7 @@ namespace LandaTo.Core.Drawing
 
             if (this.Item.Type == ProductTypes.MechanicalExpansion)
             {
-                result.Add(reTypeD);
+                result.Add(mechanicalExpansion);
             }
 
             foreach (var item in dimensionTextsAndLeader)

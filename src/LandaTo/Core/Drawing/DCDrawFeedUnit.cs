@@ -182,8 +182,8 @@ namespace LandaTo.Core.Drawing
             {
                 transformedId = this.arxManager.CreateBlock(this.Item, result, "SELNOZOBlock");
 
-                var oldCodeMatrix3d = SELNOZOBox.Z.ToMatrix3d().Inverse();
-                var newCodeMatrix3d = this.Box.ToMatrix3d().Inverse();
+                var sourceMatrix = SELNOZOBox.Z.ToMatrix3d().Inverse();
+                var targetMatrix = this.Box.ToMatrix3d().Inverse();
 
                 #region [Move To Point Index On Specified Box]
 
@@ -192,14 +192,14 @@ namespace LandaTo.Core.Drawing
                     this.arxManager.TransformEntity(transformedId,
                         Matrix3d.AlignCoordinateSystem(
                         connectionCollection[connectionCollection.Count - 1],
-                        oldCodeMatrix3d.CoordinateSystem3d.Xaxis,
-                        oldCodeMatrix3d.CoordinateSystem3d.Yaxis,
-                        oldCodeMatrix3d.CoordinateSystem3d.Zaxis,
+                        sourceMatrix.CoordinateSystem3d.Xaxis,
+                        sourceMatrix.CoordinateSystem3d.Yaxis,
+                        sourceMatrix.CoordinateSystem3d.Zaxis,
 
                         this.Point,
-                        newCodeMatrix3d.CoordinateSystem3d.Xaxis,
-                        newCodeMatrix3d.CoordinateSystem3d.Yaxis,
-                        newCodeMatrix3d.CoordinateSystem3d.Zaxis.Negate()));
+                        targetMatrix.CoordinateSystem3d.Xaxis,
+                        targetMatrix.CoordinateSystem3d.Yaxis,
+                        targetMatrix.CoordinateSystem3d.Zaxis.Negate()));
                 }
                 else
                 {

@@ -50,13 +50,13 @@ namespace LandaTo.Core.Drawing
                 new Point3d(0, 0, Item.Size.A),
             });
             var polyLine = new Polyline3d(Poly3dType.SimplePoly, path, false);
-            var outBox = arxManager.ExtrudeAlongPath(region, polyLine);
+            var solid = arxManager.ExtrudeAlongPath(region, polyLine);
             var isNeutralSideDown = Item.RootNeutralSideRotation == 0.0;
             var insideItemWidth = 0.0;
             var insideItemHeight = 0.0;
             var insideItemcy = 0.0;
             var itemCable = new List<Polyline3d>();
-            var isSeparatedConnection = Item.Type == ProductTypes.StandardLengthBoltOn || Item.Type == ProductTypes.NonStandardLengthBoltOn;
+            var isBoltOn = Item.Type == ProductTypes.StandardLengthBoltOn || Item.Type == ProductTypes.NonStandardLengthBoltOn;
             if(Item.Serie == ProductSeries.GS)
             {
                 var inboxLocations = new List<int> { 225, 1225, 2225, 3225 };
@@ -80,7 +80,7 @@ namespace LandaTo.Core.Drawing
                 insideItemcy = profileRect.Height / 2.0 * (Item.Connection ? 1 : -1);
                 itemCable.Add(arxManager.DrawOutbox(new Point3d(0.0, 0.0, Item.Size.A - (insideItemHeight / 2.0)), insideItemWidth, insideItemHeight, 1.0, insideItemcy, !isNeutralSideDown));
                 itemCable.Add(arxManager.DrawOutbox(new Point3d(0.0, 0.0, Item.Size.A - (insideItemHeight / 2.0)), insideItemWidth, insideItemHeight, 1.0, -insideItemcy, isNeutralSideDown));
-                if(!isSeparatedConnection)
+                if(!isBoltOn)
                 {
                     if (Item.Size.A >= 3150.0)
                     {
@@ -106,7 +106,7 @@ namespace LandaTo.Core.Drawing
                 dbObjects.Add(item);
             }
             dbObjects.Add(vectorLine);
-            dbObjects.Add(outBox);
+            dbObjects.Add(solid);
             foreach (DBObject item in textCollection)
             {
                 dbObjects.Add(item);

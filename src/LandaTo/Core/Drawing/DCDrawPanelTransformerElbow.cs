@@ -29,10 +29,10 @@ namespace LandaTo.Core.Drawing
 
         public ObjectId Draw()
         {
-            bool isLast = false;
+            bool isLastCounterClockWise = false;
             if (this.IsLast && Item.Direction == ProductDirection.CounterClockWise)
             {
-                isLast = true;
+                isLastCounterClockWise = true;
             }
 
             ObjectId rId = ObjectId.Null;
@@ -54,7 +54,7 @@ namespace LandaTo.Core.Drawing
             }
 
             solidT.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 0));
-            if (IsLast && !isLast)
+            if (IsLast && !isLastCounterClockWise)
             {
                 solidT.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
@@ -77,7 +77,7 @@ namespace LandaTo.Core.Drawing
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }
 
-            if (IsLast && !isLast)
+            if (IsLast && !isLastCounterClockWise)
             {
                 section.TransformBy(arxManager.RotationMatrix(new Point3d(0, 0, 1), 180));
             }

@@ -18,7 +18,7 @@ namespace LandaTo.Core.Drawing
         private SELNOZOArxManager arxManager;
 
         private SELNOZOItem Item { get; set; }
-        private bool IsBoldOn { get; set; }
+        private bool IsBoltOn { get; set; }
 
         public DCDrawTapOfBox(SELNOZOItem item)
         {
@@ -26,7 +26,7 @@ namespace LandaTo.Core.Drawing
 
             this.Item = item;
 
-            this.IsBoldOn = item.Type == ProductTypes.BoltOnTapOffBox;
+            this.IsBoltOn = item.Type == ProductTypes.BoltOnTapOffBox;
         }
 
         public ObjectId Draw()
@@ -34,7 +34,7 @@ namespace LandaTo.Core.Drawing
             #region [Selection Nested Entity From Model]
             ObjectId returnBlockId = ObjectId.Null;
 
-            SELNOZOItem box = this.Item;
+            SELNOZOItem parentItem = this.Item;
 
             var acadDocument = Application.DocumentManager.MdiActiveDocument;
             var acadDatabase = acadDocument.Database;
@@ -63,15 +63,15 @@ namespace LandaTo.Core.Drawing
                     if (acadPromptResult.GetContainers().Length > 0)
                     {
                         ObjectId parentId = acadPromptResult.GetContainers()[0];
-                        box = parentId.GetXRecord<SELNOZOItem>();
-                        if (box == null)
+                        parentItem = parentId.GetXRecord<SELNOZOItem>();
+                        if (parentItem == null)
                             return returnBlockId;
 
                         using (Transaction transaction = acadDatabase.TransactionManager.StartTransaction())
                         {
-                            BlockReference p = transaction.GetObject(parentId, OpenMode.ForWrite) as BlockReference;
+                            BlockReference parentReference = transaction.GetObject(parentId, OpenMode.ForWrite) as BlockReference;
                             BlockTableRecord currentBlock = transaction.GetObject(acadDatabase.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-                            BlockTableRecord blockInsert = transaction.GetObject(p.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
+                            BlockTableRecord blockInsert = transaction.GetObject(parentReference.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
 
                             PolylineVertex3d vertexSelected = transaction.GetObject(acadPromptResult.ObjectId, OpenMode.ForWrite) as PolylineVertex3d;
 
@@ -87,7 +87,7 @@ namespace LandaTo.Core.Drawing
 
                             using (DBObjectCollection p3dCollection = new DBObjectCollection())
                             {
-                                p.Explode(p3dCollection);
+                                parentReference.Explode(p3dCollection);
 
                                 var p3d = p3dCollection[index];
                                 if (p3d is Polyline3d)
@@ -141,9 +141,9 @@ namespace LandaTo.Core.Drawing
 
                     #region [Model Creation]
 
-                    var fixedVariableSize = SELNOZOSettings.GetProfileSize(box.Serie, box.Conductive, box.Stream);
+                    var fixedVariableSize = SELNOZOSettings.GetProfileSize(parentItem.Serie, parentItem.Conductive, parentItem.Stream);
 
-                    this.Item.LineName = box.LineName;
+                    this.Item.LineName = parentItem.LineName;
 
                     string path = String.Format("Data\\TapOfBoxes\\{0}\\{1}.dxf", this.Item.Serie.ToString().ToLower(), this.Item.OrderCode);
                     Entity tapOfBox;
@@ -167,7 +167,7 @@ namespace LandaTo.Core.Drawing
                         region.TransformBy(Matrix3d.Displacement(selectedEdgeVertex.Point.GetVectorTo(
                                 selectedEdgeVertex.Point.AddDistanceToBoxZ(selectedEdgeVertex.Box, fixedVariableSize.Width / 2))));
 
-                        if (this.IsBoldOn)
+                        if (this.IsBoltOn)
                         {
                             region.TransformBy(Matrix3d.Displacement(selectedEdgeVertex.Point.GetVectorTo(
                                 selectedEdgeVertex.Point.AddDistanceToBoxY(selectedEdgeVertex.Box, -(fixedVariableSize.Height / 2)))));
