@@ -24,7 +24,7 @@ namespace LandaTo.Core
         {
             Point3dCollection pColl = new Point3dCollection();
             double[] ll = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
-            double rotationAngle = 0.017453292519943295 * ( angle - 90 );
+            double rotationAngle = Math.PI / 180 * ( angle - 90 );
             Point3d p1 = Point3d.Origin;
             pColl.Add(p1);
             Point3d p2 = new Point3d(A * ll[6] + p1.X, A * ll[7] + p1.Y, A*ll[8] + p1.Z);
@@ -77,7 +77,7 @@ namespace LandaTo.Core
             Point3dCollection pColl = new Point3dCollection();
             Models.SELNOZOBox nbox = new Models.SELNOZOBox() { XAxis = box.XAxis, YAxis = box.YAxis, ZAxis = box.ZAxis };
             double[] ll = { box.XAxis.X, box.XAxis.Y, box.XAxis.Z, box.YAxis.X, box.YAxis.Y, box.YAxis.Z, box.ZAxis.X, box.ZAxis.Y, box.ZAxis.Z };
-            double rotationAngle = 0.017453292519943295 * (angle - 90);
+            double rotationAngle = Math.PI / 180 * (angle - 90);
             Point3d p1 = Point3d.Origin;
             pColl.Add(p1);
             Point3d p2 = new Point3d(A * ll[6] + p1.X, A * ll[7] + p1.Y, A * ll[8] + p1.Z);
@@ -143,7 +143,7 @@ namespace LandaTo.Core
             Point3dCollection pColl = new Point3dCollection();
             Models.SELNOZOBox nbox = new Models.SELNOZOBox() { XAxis = box.XAxis, YAxis = box.YAxis, ZAxis = box.ZAxis };
             double[] ll = { box.XAxis.X, box.XAxis.Y, box.XAxis.Z, box.YAxis.X, box.YAxis.Y, box.YAxis.Z, box.ZAxis.X, box.ZAxis.Y, box.ZAxis.Z };
-            double rotationAngle = 0.017453292519943295 * (angle - 90);
+            double rotationAngle = Math.PI / 180 * (angle - 90);
             pColl.Add(startPoint);
             Point3d p2 = new Point3d(A * ll[6] + startPoint.X, A * ll[7] + startPoint.Y, A * ll[8] + startPoint.Z);
             pColl.Add(p2);
@@ -317,8 +317,8 @@ namespace LandaTo.Core
             result.A = size.A;
             result.B = size.B;
             result.C = size.C;
-            double correctionValueBeforeAngle = (double)profileSize.Height / 2;
-            double correctionValueBeforeAngle2 = (double)profileSize.Width / 2;
+            double correctionValueBeforeAngle = profileSize.Height / 2;
+            double correctionValueBeforeAngle2 = profileSize.Width / 2;
             if (angle > 90)
             {
                 var correctionTriangleAngle = (180 - ((angle / 2) + 90)) * (Math.PI / 180);

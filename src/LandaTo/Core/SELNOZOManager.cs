@@ -110,8 +110,8 @@ namespace LandaTo.Core
                 case ProductTypes.HorizontalExpansion:
                 case ProductTypes.VerticalExpansion:
                 case ProductTypes.MechanicalExpansion:
-                    DCDrawExpansionItem drawObjExpansion12 = new DCDrawExpansionItem(item, box, point);
-                    entityId = drawObjExpansion12.Draw();
+                    DCDrawExpansionItem drawObjExpansion = new DCDrawExpansionItem(item, box, point);
+                    entityId = drawObjExpansion.Draw();
                     break;
                 case ProductTypes.Transposition:
                     DCDrawTransposition drawObjTranspose = new DCDrawTransposition(item, box, point);
@@ -179,19 +179,19 @@ namespace LandaTo.Core
                         k1itemflat3 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.NonStandardLength, ProductRotation.Flat, tempItem.Stream);
                     }
 
-                    SELNOZOItem k1itemelbow1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Left, tempItem.Stream);
-                    SELNOZOItem k1itemelbow2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Right, tempItem.Stream);
-                    SELNOZOItem k1itemoffset1 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Left, tempItem.Stream);
-                    SELNOZOItem k1itemoffset2 = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Right, tempItem.Stream);
+                    SELNOZOItem horizontalElbowLeft = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Left, tempItem.Stream);
+                    SELNOZOItem horizontalElbowRight = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.HorizontalElbow, ProductRotation.Right, tempItem.Stream);
+                    SELNOZOItem verticalElbowLeft = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Left, tempItem.Stream);
+                    SELNOZOItem verticalElbowRight = dataList.GetSELNOZOItem(tempItem.Serie, tempItem.Conductive, ProductTypes.VerticalElbow, ProductRotation.Right, tempItem.Stream);
 
                     #region Bağlantı Rölesi
 
                     k1itemflat3.Connection = tempItem.Connection;
                     k1itemflat1.Connection = tempItem.Connection;
-                    k1itemelbow1.Connection = tempItem.Connection;
-                    k1itemelbow2.Connection = tempItem.Connection;
-                    k1itemoffset1.Connection = tempItem.Connection;
-                    k1itemoffset2.Connection = tempItem.Connection;
+                    horizontalElbowLeft.Connection = tempItem.Connection;
+                    horizontalElbowRight.Connection = tempItem.Connection;
+                    verticalElbowLeft.Connection = tempItem.Connection;
+                    verticalElbowRight.Connection = tempItem.Connection;
 
 
                     double itemWidthA1 = k1itemflat3.Min.A;
@@ -295,10 +295,10 @@ namespace LandaTo.Core
                     }
 
                     ObjectId currentId = ObjectId.Null;
-                    SELNOZOItem currentItem = k1itemelbow1;
+                    SELNOZOItem currentItem = horizontalElbowLeft;
                     SELNOZOItem prevItem = new SELNOZOItem();
 
-                    double bbb1 = 0, bbb2 = 0;
+                    double previousMinB = 0, previousMaxB = 0;
                     double previousYValue = 0;
 
                     for (int i = 0; i < lines.Count; i++)
@@ -309,29 +309,29 @@ namespace LandaTo.Core
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Right) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Flat))
                             {
-                                currentItem = k1itemelbow1;
+                                currentItem = horizontalElbowLeft;
                             }
                             else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Flat) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Left))
                             {
-                                currentItem = k1itemoffset1;
+                                currentItem = verticalElbowLeft;
                             }
                             else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Flat) ||
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
-                                currentItem = k1itemoffset2;
+                                currentItem = verticalElbowRight;
                             }
                             else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
-                                currentItem = k1itemelbow2;
+                                currentItem = horizontalElbowRight;
                             }
                             else
                             {
-                                currentItem = k1itemelbow2;
+                                currentItem = horizontalElbowRight;
                             }
 
                             currentItem.Angle = lines[i].Angle;
@@ -344,23 +344,23 @@ namespace LandaTo.Core
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Right) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Flat))
                             {
-                                currentItem = k1itemelbow1;
+                                currentItem = horizontalElbowLeft;
                             }
                             else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Right) ||
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Flat) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Left))
                             {
-                                currentItem = k1itemoffset2;
+                                currentItem = verticalElbowRight;
                             }
                             else if ((lines[i].Direction == ProductDirection.Flat && lines[i].Rotation == ProductRotation.Flat) ||
                                 (lines[i].Direction == ProductDirection.Horizontal && lines[i].Rotation == ProductRotation.Left) ||
                                 (lines[i].Direction == ProductDirection.Vertical && lines[i].Rotation == ProductRotation.Right))
                             {
-                                currentItem = k1itemoffset1;
+                                currentItem = verticalElbowLeft;
                             }
                             else
                             {
-                                currentItem = k1itemelbow2;
+                                currentItem = horizontalElbowRight;
                             }
                             currentItem.Angle = lines[i].Angle;
                             currentItem.Direction = lines[i].Direction;
@@ -377,15 +377,15 @@ namespace LandaTo.Core
                         }
                         else if (i == lines.Count - 1)
                         {
-                            geometryValues = distanceHelper.Calculate(bbb1, bbb2, 0, 0, itemWidthA1, itemWidthA2, lines[i].Length, true, false);
+                            geometryValues = distanceHelper.Calculate(previousMinB, previousMaxB, 0, 0, itemWidthA1, itemWidthA2, lines[i].Length, true, false);
                         }
                         else
                         {
-                            geometryValues = distanceHelper.Calculate(bbb1, bbb2, currentItem.Min.A, currentItem.Max.A, itemWidthA1, itemWidthA2, lines[i].Length, true, true);
+                            geometryValues = distanceHelper.Calculate(previousMinB, previousMaxB, currentItem.Min.A, currentItem.Max.A, itemWidthA1, itemWidthA2, lines[i].Length, true, true);
                         }
 
-                        bbb1 = currentItem.Min.B;
-                        bbb2 = currentItem.Max.B;
+                        previousMinB = currentItem.Min.B;
+                        previousMaxB = currentItem.Max.B;
 
                         if (i > 0)
                         {

@@ -1,6 +1,6 @@
 namespace LandaTo.Core.Enums
 {
-    public enum SELNOZOSectionSets
+    public enum SELNOZOSelectionSets
     {
         SingleItem,
         MultipleItemByType,
