@@ -80,13 +80,11 @@ namespace LandaTo.Core
             pts.Add(new Point3d(w, -h, 0));
             pts.Add(new Point3d(-w, -h, 0));
 
-            Point3dCollection pt1 = pts;
-            using (Polyline3d pl = new Polyline3d(Poly3dType.SimplePoly, pt1, true))
+            using (Polyline3d pl = new Polyline3d(Poly3dType.SimplePoly, pts, true))
             {
                 DBObjectCollection ents = new DBObjectCollection();
                 ents.Add(pl);
 
-                DBObjectCollection edgeSet = new DBObjectCollection();
                 region = Region.CreateFromCurves(ents)[0] as Region;
             }
             return region;
@@ -103,13 +101,11 @@ namespace LandaTo.Core
             pts.Add(new Point3d(w, -h, 0));
             pts.Add(new Point3d(-w, -h, 0));
 
-            Point3dCollection pt1 = pts;
-            using (Polyline3d pl = new Polyline3d(Poly3dType.SimplePoly, pt1, true))
+            using (Polyline3d pl = new Polyline3d(Poly3dType.SimplePoly, pts, true))
             {
                 DBObjectCollection ents = new DBObjectCollection();
                 ents.Add(pl);
 
-                DBObjectCollection edgeSet = new DBObjectCollection();
                 region = Region.CreateFromCurves(ents)[0] as Region;
                 region.TransformBy(box.GetRotationMatrix().Inverse());
                 Vector3d vec = Point3d.Origin.GetVectorTo(point);
@@ -337,7 +333,6 @@ namespace LandaTo.Core
             points.Add(new Point3d(w, -h, 0));
             points.Add(new Point3d(-w, -h, 0));
 
-            var faceOffset = width / 2d;
 
 
             var polyline = new Polyline3d(Poly3dType.SimplePoly, points, false);
@@ -455,7 +450,6 @@ namespace LandaTo.Core
             try
             {
                 db = Document.Database;
-                var ed = Document.Editor;
                 using (Document.LockDocument())
                 {
                     using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -639,11 +633,11 @@ namespace LandaTo.Core
             ObjectId[] OutputArray = new ObjectId[1] { ent.ObjectId };
             Autodesk.AutoCAD.Internal.Utils.SelectObjects(OutputArray);
         }
-        public Matrix3d RotationMatrix(Point3d rotationPoint, double angle)
+        public Matrix3d RotationMatrix(Point3d rotationAxis, double angle)
         {
             Point3d fromAxis = new Point3d(0d, 0d, 0d);
-            Vector3d vectorRotationPoint = fromAxis.GetVectorTo(rotationPoint);
-            Matrix3d rotationMatrix = Matrix3d.Rotation(angle * (Math.PI / 180.0), vectorRotationPoint, new Point3d(0, 0, 0));
+            Vector3d axisVector = fromAxis.GetVectorTo(rotationAxis);
+            Matrix3d rotationMatrix = Matrix3d.Rotation(angle * (Math.PI / 180.0), axisVector, new Point3d(0, 0, 0));
             return rotationMatrix.Inverse();
         }
         public List<SELNOZOSinglePointAndBox> GetPointAndBoxInfoFromEntity(ObjectId blockId)
@@ -954,7 +948,6 @@ namespace LandaTo.Core
         }
         public Matrix3d GetCurrentUcsZAxis(Matrix3d matrix)
         {
-            var n = matrix.CoordinateSystem3d;
             var z = matrix.CoordinateSystem3d.Zaxis;
             return this.MakeOcs(z);
         }
@@ -1053,7 +1046,6 @@ namespace LandaTo.Core
                 if (Document == null)
                     return string.Empty;
                 Database db = Document.Database;
-                Editor ed = Document.Editor;
 
                 using (Document.LockDocument())
                 {
@@ -1098,7 +1090,7 @@ namespace LandaTo.Core
 
                         using (Xrecord xrec = new Xrecord())
                         {
-                            xrec.Data = new ResultBuffer(new TypedValue(1, value));
+                            xrec.Data = new ResultBuffer(new TypedValue((int)DxfCode.Text, value));
                             dict.SetAt(name, xrec);
                             trans.AddNewlyCreatedDBObject(xrec, true);
                         }

@@ -146,7 +146,7 @@ namespace LandaTo.Core.Extensions
 
         public static SELNOZOSize ToSELNOZOSize(this int[] size)
         {
-            return new SELNOZOSize((double)size[0], (double)size[1], (double)size[2]);
+            return new SELNOZOSize(size[0], size[1], size[2]);
         }
 
         public static SELNOZOPoint3d ToSELNOZOPoint(this Point3d point)

@@ -28,7 +28,7 @@ namespace LandaTo.Core.Extensions
                             {
                                 TypedValue currentItem = bufferValues.Current;
 
-                                if (currentItem.TypeCode == 1)
+                                if (currentItem.TypeCode == (int)DxfCode.Text)
                                 {
                                     return JsonConvert.DeserializeObject<T>(currentItem.Value.ToString());
                                 }
@@ -57,7 +57,7 @@ namespace LandaTo.Core.Extensions
                         DBDictionary dictionary = (DBDictionary)docTrans.GetObject(ent.ExtensionDictionary, OpenMode.ForWrite);
                         using (Xrecord xRec = new Xrecord())
                         {
-                            xRec.Data = new ResultBuffer(new TypedValue(1, JsonConvert.SerializeObject(item))); ;
+                            xRec.Data = new ResultBuffer(new TypedValue((int)DxfCode.Text, JsonConvert.SerializeObject(item)));
                             dictionary.SetAt("SELNOZOApplication", xRec);
                             docTrans.AddNewlyCreatedDBObject(xRec, true);
                         }
