@@ -148,7 +148,7 @@ namespace LandaTo
                 //Global değişkenleri ayarlayacak, Cad şablonu açılmadan önce kör noktasının olmaması için değişlenlerin boş olmaması gerekir..
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.DocumentActivated += (s, e) =>
                 {
-                    SELNOZOPlugin.selnozoInstance.ProjectId = SELNOZOPlugin.selnozoInstance.ArxManager.GetNamedObjectValue("SELNOZOProjectId");
+                    SELNOZOPlugin.selnozoInstance.ProjectId = SELNOZOPlugin.selnozoInstance.ArxManager.GetNamedObjectValue(SELNOZOSettings.SELNOZOProjectRecordId);
                 };
 
                 this.LoadGBDCUI();
@@ -494,20 +494,20 @@ namespace LandaTo
             var productSerie = "GGD";
             var productConductive = "AL";
 
-            var serieSelectResult = new PromptKeywordOptions(rm.GetString("selectProductSerie"), "GS GGD");
-            serieSelectResult.Keywords.Default = "GS";
+            var serieSelectOptions = new PromptKeywordOptions(rm.GetString("selectProductSerie"), "GS GGD");
+            serieSelectOptions.Keywords.Default = "GS";
 
-            var serieResult = ed.GetKeywords(serieSelectResult);
+            var serieResult = ed.GetKeywords(serieSelectOptions);
 
             if (serieResult.Status != PromptStatus.OK)
                 return;
 
             productSerie = serieResult.StringResult;
 
-            var conductiveSelectResult = new PromptKeywordOptions(rm.GetString("selectConductive"), "AL CU");
-            conductiveSelectResult.Keywords.Default = "AL";
+            var conductiveSelectOptions = new PromptKeywordOptions(rm.GetString("selectConductive"), "AL CU");
+            conductiveSelectOptions.Keywords.Default = "AL";
 
-            var conductiveResult = ed.GetKeywords(conductiveSelectResult);
+            var conductiveResult = ed.GetKeywords(conductiveSelectOptions);
 
             if (conductiveResult.Status != PromptStatus.OK)
                 return;
@@ -919,7 +919,7 @@ namespace LandaTo
             var startPointBox = new SELNOZOBox();
             var parentItem = ObjectId.Null;
             SELNOZOItem parentItemProperties = null;
-            Boolean isannectableParent = false;
+            Boolean isConnectableParent = false;
             List<SELNOZOItem> selectedItems = new List<SELNOZOItem>();
 
             ObjectIdCollection objIdCol = selnozoInstance.ArxManager.SelectItems("");
@@ -1018,9 +1018,9 @@ namespace LandaTo
                     parentItemProperties = parentItem.GetXRecord<SELNOZOItem>();
 
                     selectedItem.LineOrder = parentItemProperties.GetNextLineOrder();
-                    isannectableParent = true;
+                    isConnectableParent = true;
                 }
-                parentItem = selnozoInstance.Manager.DrawItem(selectedItem, startPointBox, startPoint, parentItemProperties, isannectableParent);
+                parentItem = selnozoInstance.Manager.DrawItem(selectedItem, startPointBox, startPoint, parentItemProperties, isConnectableParent);
             }
         }
         #endregion
