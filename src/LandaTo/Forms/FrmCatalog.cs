@@ -49,9 +49,9 @@ namespace LandaTo.Forms
 
         private void cmbSerie_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var series = Enum.GetValues(typeof(ProductConductives));
+            var conductives = Enum.GetValues(typeof(ProductConductives));
 
-            cmbConductive.DataSource = ((ProductConductives[])series).Select(c => new KeyValuePair<string, ProductConductives>(((Models.LocalizedDescriptionAttribute)Attribute.GetCustomAttribute(c.GetType().GetField(c.ToString()), typeof(Models.LocalizedDescriptionAttribute))).Description, c)).ToList();
+            cmbConductive.DataSource = ((ProductConductives[])conductives).Select(c => new KeyValuePair<string, ProductConductives>(((Models.LocalizedDescriptionAttribute)Attribute.GetCustomAttribute(c.GetType().GetField(c.ToString()), typeof(Models.LocalizedDescriptionAttribute))).Description, c)).ToList();
 
             cmbConductive.DisplayMember = "Key";
             cmbConductive.ValueMember = "Value";
@@ -90,8 +90,8 @@ namespace LandaTo.Forms
             if (selectedProductType != ProductTypes.PluginTapOffBox && selectedProductType != ProductTypes.BoltOnTapOffBox && selectedProductType != ProductTypes.Reduction)
             {
 
-                var tpproducts = products.Where(c => c.Serie == selectedSerie && c.Conductive == selectedConductive && c.Type == selectedProductType).OrderByDescending(c => c.Name).ToList();
-                foreach (var product in tpproducts)
+                var typeProducts = products.Where(c => c.Serie == selectedSerie && c.Conductive == selectedConductive && c.Type == selectedProductType).OrderByDescending(c => c.Name).ToList();
+                foreach (var product in typeProducts)
                 {
                     var variation = product.Variations.FirstOrDefault(c => c.Stream == selectedStream);
                     if (variation != null)
@@ -107,8 +107,8 @@ namespace LandaTo.Forms
             }
             else
             {
-                var desproducts = products.Where(c => c.Serie == selectedSerie && c.Conductive == selectedConductive && c.Type == selectedProductType).OrderByDescending(c => c.Name).ToList();
-                foreach (Models.Product _product in desproducts)
+                var typeProducts = products.Where(c => c.Serie == selectedSerie && c.Conductive == selectedConductive && c.Type == selectedProductType).OrderByDescending(c => c.Name).ToList();
+                foreach (Models.Product _product in typeProducts)
                 {
                     productList.AddRange(_product.Variations.Select(c => new SELNOZOListViewItem
                     {
@@ -192,7 +192,7 @@ namespace LandaTo.Forms
                 ? SystemInformation.VerticalScrollBarWidth : 0;
 
             int newWidth;
-            foreach (object s in ((ComboBox)sender).Items)
+            foreach (object s in senderComboBox.Items)
             {
                 newWidth = (int)g.MeasureString(s.ToString(), font).Width
                     + vertScrollBarWidth;
