@@ -27,8 +27,26 @@ namespace LandaTo.Tests
 
             // run again: the release is not newer than the last update, nothing is downloaded
             File.Delete(packageFile);
-            Run(app);
+            var second = Run(app);
             Assert.False(File.Exists(packageFile));
+            Assert.DoesNotContain("updated successfully", second);
+            Assert.Contains("already updated", second);
+
+            // the data cannot be moved (a file stands where the data folder goes): the update says so
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestEnvironment.NewFolder("blocked"));
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(TestEnvironment.DataFolder));
+                File.WriteAllText(TestEnvironment.DataFolder, "");
+                var blocked = Run(CopyOfOut());
+                Assert.DoesNotContain("updated successfully", blocked);
+                Assert.Contains("General error", blocked);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            }
 
             using (TestEnvironment.ServiceDown())
             {

@@ -26,7 +26,7 @@ namespace LandaTo.Updater
                 var result = updater.Update((UpdaterConfig)checkResult.ReturnObject);
                 if (result.IsSuccess)
                 {
-                    WriteMessageToConsole("Your software updated successfully..", ConsoleColor.Green, true);
+                    WriteMessageToConsole(result.ReturnObject as string ?? "Your software updated successfully..", ConsoleColor.Green, true);
                 }
                 else
                 {

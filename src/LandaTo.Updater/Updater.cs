@@ -72,7 +72,9 @@ namespace LandaTo.Updater
                             }
                         }
                         File.Delete(packagePath);
-                        MoveDataFiles();
+                        var moveResult = MoveDataFiles();
+                        if (!moveResult.IsSuccess)
+                            throw moveResult.Exception;
                         Settings.Default.CurrentVersion = config.CurrentVersion;
                         Settings.Default.LastUpdateCheckDate = DateTime.Now;
                         Settings.Default.Save();
