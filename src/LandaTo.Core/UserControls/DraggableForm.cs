@@ -11,10 +11,11 @@ namespace LandaTo.Core.UserControls
 
         public string Language = "en-US";
 
+        // One icon for every form: an icon made from a handle does not own it, so a handle made per form would never be freed.
+        private static readonly System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(Resources.Icon32x32.GetHicon());
+
         public DraggableForm()
         {
-            var iconHandle32 = Resources.Icon32x32.GetHicon();
-            var icon = System.Drawing.Icon.FromHandle(iconHandle32);
             this.Icon = icon;
 
             this.MouseDown += DraggableForm_MouseDown;
@@ -39,8 +40,17 @@ namespace LandaTo.Core.UserControls
             // Crtl-L to change the language
             if (e.Control && e.KeyCode == Keys.L)
             {
-                Language = PromptBox.ShowDialog("Language Code", "Change Language");
-                ChangeLanguage(Language);
+                var language = PromptBox.ShowDialog("Language Code", "Change Language");
+                try
+                {
+                    // a cancelled prompt or an unknown code keeps the language
+                    if (language != "")
+                    {
+                        ChangeLanguage(language);
+                        Language = language;
+                    }
+                }
+                catch (System.Globalization.CultureNotFoundException) { }
             }
         }
 
