@@ -131,6 +131,20 @@ namespace LandaTo.Tests
             Assert.True(Directory.Exists(SELNOZOSettings.GetFolderPath("data")));
             Assert.NotEmpty(SELNOZOPlugin.selnozoInstance.Products);
             Assert.NotNull(SELNOZOPlugin.CatalogForm);
+
+            // a data folder that cannot be made (a file stands in its place): loading says why
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestEnvironment.NewFolder("blocked"));
+            try
+            {
+                File.WriteAllText(SELNOZOSettings.GetFolderPath(), "");
+                new SELNOZOPlugin().Initialize();
+                Assert.Contains(SELNOZOSettings.GetFolderPath(), output.ToString());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            }
         }
 
         [Fact]
@@ -208,6 +222,23 @@ namespace LandaTo.Tests
             Insert(true);
             var t = Items().Last();
             var points = SELNOZOPlugin.selnozoInstance.ArxManager.GetPointAndBoxInfoFromEntity(t);
+
+            // the user closes the dialog without choosing: nothing is drawn, no line drawing starts
+            Func<Form, bool> close = form =>
+            {
+                if (!(form is FrmSelectConnectionPoint))
+                    return false;
+                form.Close();
+                return true;
+            };
+            Answer(close);
+            Choose(ProductTypes.StandardLength);
+            Insert(true);
+            Assert.Equal(t, Items().Last());
+            Answer(close);
+            Run("DrawSELNOZOLine", t.ToString());
+            Assert.False(SELNOZOPlugin.selnozoInstance.Manager.AutoDrawingCommandStarted);
+
             string chosen = null;
             Answer(form =>
             {
@@ -263,6 +294,12 @@ namespace LandaTo.Tests
         {
             var feedUnit = StartLine(point: "0.5,0,0");
             var end = FreeEnd(feedUnit);
+
+            // 3DPOLY ends without a polyline, the last entity is the feed unit: the line drawing stops waiting
+            Run("DrawSELNOZOLine", feedUnit.ToString(), "");
+            var document = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            typeof(Document).GetMethod("OnCommandEnded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(document, new object[] { "3DPOLY" });
+            Assert.False(SELNOZOPlugin.selnozoInstance.Manager.AutoDrawingCommandStarted);
             var corner = end.Point.AddPointTo(end.Box.ZAxis.ToPoint3d(5000));
             var bend = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
             // a second turn of 135 degrees that needs the same elbow as the first
@@ -331,7 +368,7 @@ namespace LandaTo.Tests
         public void P9_ExportOffersJointSetsAndSavesTheProject()
         {
             StartLine();
-            Choose(ProductTypes.StandardLength);
+            Choose(ProductTypes.HorizontalT);
             Insert(true);
             bool offered = false;
             Answer(form =>
@@ -355,7 +392,8 @@ namespace LandaTo.Tests
             Assert.True(offered);
             var id = SELNOZOPlugin.selnozoInstance.ArxManager.GetNamedObjectValue("SELNOZOProjectId");
             var project = new ProjectManager().Context.Single(p => p.Id == id);
-            Assert.Contains(project.Products, p => p.Type == ProductTypes.JointSet);
+            // the feed unit's joint set and the T's two make one row of three
+            Assert.Equal(3, project.Products.Single(p => p.Type == ProductTypes.JointSet).Quantity);
             Assert.All(project.Products, p => Assert.True(p.OrderNo >= 1));
             Assert.All(project.Products.Where(p => p.Type != ProductTypes.JointSet), p => Assert.True(p.Weight > 0));
         }

@@ -168,7 +168,10 @@ namespace LandaTo
                     this.SELNOZOExportToProject();
                 };
             }
-            catch (System.Exception) { }
+            catch (System.Exception ex)
+            {
+                SELNOZOPlugin.selnozoInstance.ArxManager.WriteMessage(ex.Message);
+            }
         }
 
         public void Terminate()
@@ -271,7 +274,7 @@ namespace LandaTo
                         if(targetProduct!=null)
                         {
                             addInReport = false;
-                            targetProduct.Quantity++;
+                            targetProduct.Quantity += lineProduct.Quantity;
                             targetProduct.Price += lineProduct.Price;
                         }
 
@@ -456,6 +459,8 @@ namespace LandaTo
                                 startPoint = selectConnectionPointForm.SelectedItem.Point;
                                 productToBeInsertedBox = selectConnectionPointForm.SelectedItem.Box;
                             }
+                            else
+                                return;
                         }
                     }
                 }
@@ -625,6 +630,8 @@ namespace LandaTo
                             {
                                 pointAndBox = selectConnectionPointForm.SelectedItem;
                             }
+                            else
+                                return;
                         }
                     }
 
@@ -749,7 +756,7 @@ namespace LandaTo
                         if (targetProduct != null)
                         {
                             addInReport = false;
-                            targetProduct.Quantity++;
+                            targetProduct.Quantity += lineProduct.Quantity;
                             targetProduct.Price += lineProduct.Price;
                         }
 

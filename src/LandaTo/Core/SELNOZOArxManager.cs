@@ -781,7 +781,7 @@ namespace LandaTo.Core
                     matrix = Matrix3d.Identity;
                     break;
                 case "ISO":
-                    matrix = new Matrix3d(new double[] { 1, 0, 0, 0, 0, 0, 1, 0, 0, 1, 0, 0, 0, 0, 0, 1 });
+                    matrix = new Matrix3d(new double[] { 1, 0, 0, 0, 0, 0, -1, 0, 0, 1, 0, 0, 0, 0, 0, 1 });
                     break;
                 default:
                     break;

@@ -46,7 +46,7 @@ namespace LandaTo.Core
                     {
                         if (psr.Value.Count == 1)
                         {
-                            Polyline3d pLine = (Polyline3d)tr.GetObject(psr.Value[0].ObjectId, OpenMode.ForWrite);
+                            Polyline3d pLine = tr.GetObject(psr.Value[0].ObjectId, OpenMode.ForWrite) as Polyline3d;
                             if (pLine != null)
                             {
                                 Point3dCollection pCollection = new Point3dCollection();

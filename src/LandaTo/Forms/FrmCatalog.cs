@@ -201,6 +201,7 @@ namespace LandaTo.Forms
                     width = newWidth;
                 }
             }
+            g.Dispose();
             senderComboBox.DropDownWidth = width;
         }
 
@@ -214,14 +215,14 @@ namespace LandaTo.Forms
 
         private void picReal_Click(object sender, EventArgs e)
         {
-            FormLargeImage _form = new FormLargeImage(picReal.Image);
-            _form.ShowDialog();
+            using (FormLargeImage _form = new FormLargeImage(picReal.Image))
+                _form.ShowDialog();
         }
 
         private void picTechnical_Click(object sender, EventArgs e)
         {
-            FormLargeImage _form = new FormLargeImage(picTechnical.Image);
-            _form.ShowDialog();
+            using (FormLargeImage _form = new FormLargeImage(picTechnical.Image))
+                _form.ShowDialog();
         }
 
         private void cmbProduct_SelectedIndexChanged(object sender, EventArgs e)

@@ -216,7 +216,7 @@ namespace LandaTo.Core.Settings
                 new ProductBoxSize(ProductSeries.GS, ProductConductives.Aluminic, 6300, 430, 845, 200),
                 new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 160, 350, 170, 100),
                 new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 250, 350, 170, 100),
-                new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 315, 300, 170, 100),
+                new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 315, 350, 170, 100),
                 new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 400, 350, 170, 100),
                 new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 500, 350, 170, 100),
                 new ProductBoxSize(ProductSeries.GGD, ProductConductives.Copper, 630, 350, 170, 100),
