@@ -300,6 +300,7 @@ namespace LandaTo.Tests
             var document = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             typeof(Document).GetMethod("OnCommandEnded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(document, new object[] { "3DPOLY" });
             Assert.False(SELNOZOPlugin.selnozoInstance.Manager.AutoDrawingCommandStarted);
+
             var corner = end.Point.AddPointTo(end.Box.ZAxis.ToPoint3d(5000));
             var bend = corner.AddPointTo(end.Box.XAxis.ToPoint3d(4000));
             // a second turn of 135 degrees that needs the same elbow as the first
